@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class level_trigger : MonoBehaviour {
+	public levelContainer lc;
+
+	public virtual void OnTriggerEnter(Collider other) {
+
+	}
+}

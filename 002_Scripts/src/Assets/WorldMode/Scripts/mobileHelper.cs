@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using UnityEngine.PostProcessing;
+
+
+public class mobileHelper : MonoBehaviour
+{
+	public PostProcessingBehaviour pp;
+
+	public void togglePP(string enabled) {
+
+	}
+
+
+}
