@@ -39,7 +39,7 @@ public class NativeEvents : MonoBehaviour {
 			if(Everyplay.IsPaused()){
 				Everyplay.ResumeRecording();
 
-				if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED && PlayerPrefs.GetInt("ss_signin_canceled") != 1)
+				if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED && PlayerPrefs.GetString("cb_user_signin_canceled") != "canceled")
 					Singleton<GooglePlayConnection>.Instance.Connect();
 
 

@@ -805,7 +805,7 @@ public class gameController : MonoBehaviour {
 		
 		pg.distance_covered = pg.distance_covered + meters_run;
 		ctf = ctf * mult;
-		mh.SendMessage("setGameScore", meters_run);
+		mh.SendMessage("submitScore", (int)meters_run);
 		
 		if(meters_run < 1000) ctf_text = meters_run.ToString("n0") + "m ran!"; else ctf_text = (meters_run/1000).ToString("F2") + "km ran!";
 		mh.SendMessage("trackDistance",(int)meters_run);

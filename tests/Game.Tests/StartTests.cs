@@ -1,0 +1,47 @@
+using Xunit;
+
+// J1-J3: launch, world select, level select and start.
+public class StartTests
+{
+	[Fact]
+	public void LaunchShowsHomeAndRestoresSavedProgress()
+	{
+		using var play = new Play();
+		Assert.Contains("UI/Home/Coins: 0", play.Run("screen"));
+		play.Find<progressController>("Progress").coins = 120;
+		play.Find<progressController>("Progress").saveProgress();
+		play.Run("tap Progress changeRobot next", "tap Progress selectRobot");
+		play.Restart();
+		string screen = play.Run("screen");
+		Assert.Contains("UI/Home/Coins: 120", screen);
+		Assert.Equal(1, play.Find<progressController>("Progress").currentRobot);
+	}
+
+	[Fact]
+	public void LockedWorldShowsStarsStillNeededAndUnlockedWorldOpensItsLevels()
+	{
+		using var play = new Play();
+		Assert.Contains("COLLECT <color=\"#FF9E24FF\">9</color> MORE STARS", play.Run("tap WorldCard_1 loadLevels"));
+		string levels = play.Run("tap WorldCard_0 loadLevels");
+		Assert.Contains("LevelCard_0/Title: TUTORIAL 1", levels);
+		Assert.Equal(0, play.Find<gameController>("GameController").currentWorld);
+		Assert.Equal("lb_tut", play.Find<Leaderboards>("mh").current_leaderboard);
+	}
+
+	[Fact]
+	public void LockedLevelShowsErrorAndUnlockedLevelStartsRunning()
+	{
+		using var play = new Play("rdr_world_locked_1=1");
+		play.Run("tap WorldCard_1 loadLevels");
+		Assert.Contains("COMPLETE THE PREVIOUS LEVEL", play.Run("tap LevelCard_5 playLevel"));
+		play.Run("tap LevelCard_4 playLevel", "wait 3");
+		var player = play.Find<charController>("Player");
+		Assert.True(player.gameActive);
+		var level = play.Find<levelController>("Level_4");
+		Assert.Equal(3, level.max_coins);
+		float z = player.transform.position.z;
+		play.Run("wait 2");
+		Assert.True(player.transform.position.z > z + 5);
+		Assert.True(play.Find<gameController>("GameController").time_played >= 2);
+	}
+}
