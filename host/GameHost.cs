@@ -63,13 +63,20 @@ public class GameHost
 					string message = parts[0] == "enter" ? "OnTriggerEnter" : parts[0] == "exit" ? "OnTriggerExit" : "OnCollisionEnter";
 					if (!Engine.Contact(find(parts[1]), find(parts[2]), message)) output.AppendLine("no contact: an object is inactive or its collider is off");
 					Wait(Frame); break;
+				case "focus":
+					// the app loses or regains focus (Android), or the iOS resign/activate messages
+					need(parts, 2);
+					if (parts[1] == "resign") Engine.Broadcast("OnApplicationWillResignActive", null);
+					else if (parts[1] == "activate") Engine.Broadcast("OnApplicationDidBecomeActive", null);
+					else Engine.Broadcast("OnApplicationFocus", bool.Parse(parts[1]));
+					Wait(Frame); break;
 				case "show": need(parts, 2); show(find(parts[1]), output); break;
 				case "screen": shown.Clear(); break;
 				case "quit": Quit = true; PlayerPrefs.Save(); break;
-				default: throw new ArgumentException("unknown command " + parts[0] + " (tap, wait, key, enter, exit, collide, show, screen, quit)");
+				default: throw new ArgumentException("unknown command " + parts[0] + " (tap, wait, key, enter, exit, collide, focus, show, screen, quit)");
 			}
 		}
-		catch (ArgumentException e) { output.AppendLine("error: " + e.Message); }
+		catch (Exception e) when (e is ArgumentException || e is FormatException) { output.AppendLine("error: " + e.Message); }
 		foreach (var l in log) output.AppendLine("log: " + l);
 		log.Clear();
 		var now = showing().ToDictionary(t => t, t => t.text);

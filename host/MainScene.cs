@@ -151,8 +151,10 @@ public static class MainScene
 			info.rb_bullet_spawn = Enumerable.Range(0, 5).Select(k => Obj("Spawn_" + k, model, 1).transform).ToArray();
 			info.rb_bullet_anim = Enumerable.Range(0, 5).Select(k => Add<Animator>(Obj("Muzzle_" + k, model))).ToArray();
 			info.rb_jetpack_particle = Enumerable.Range(0, 2).Select(k => Add<ParticleSystem>(Obj("Jet_" + k, model))).ToArray();
-			info.pieces_found = new int[i == 0 ? 0 : 4];
-			info.pieces_models = Enumerable.Range(0, i == 0 ? 0 : 4).Select(k => Obj("Piece_" + k, r, 0, false)).ToArray();
+			// six parts (head, armor, arms, legs) for the robots found in parts; mission rewards give parts 0-5
+			info.pieces_found = new int[i == 0 ? 0 : 6];
+			info.pieces_models = Enumerable.Range(0, i == 0 ? 0 : 6).Select(k => Obj("Piece_" + k, r, 0, false)).ToArray();
+			info.piece_textures = info.pieces_models.Select(p => p.AddComponent<MeshRenderer>()).ToArray();
 			info.static_model = Obj("StaticModel", r, 0, false);
 			var bullets = Obj("Bullets_" + i, (Transform)null);
 			pg.bulletContainers[i] = bullets;
@@ -249,7 +251,6 @@ public static class MainScene
 		gc.meters_label = Label("Meters", gc.meters_ui);
 		player.energybar = Add<Image>(Panel("EnergyBar", game));
 		player.energyAnim = Add<Animator>(player.energybar.gameObject);
-		gc.healthbar = player.energybar;
 		gc.bossFight_Title = Panel("BossFightTitle", game, false);
 		Label("Text", gc.bossFight_Title, "BOSS FIGHT!");
 		gc.endlessStats = Panel("EndlessStats", game, false);
@@ -277,6 +278,7 @@ public static class MainScene
 		ui.startBtnObject = Panel("StartButton", game, false);
 		ui.startBtn = Add<Animator>(ui.startBtnObject);
 		ui.bossUI = Panel("BossUI", game, false);
+		gc.healthbar = Add<Image>(Panel("BossHealthBar", ui.bossUI));
 		ui.tut_help = Panel("TutHelp", game, false);
 		Label("Text", ui.tut_help, "HOLD UP TO USE YOUR JETPACK!");
 
@@ -284,6 +286,9 @@ public static class MainScene
 		ui.gameover_state_txt = Label("State", over);
 		ui.gameover_score_txt = Label("Score", over);
 		ui.gameover_stars = Enumerable.Range(0, 3).Select(i => Panel("Star_" + i, over, false)).ToArray();
+		// restart: the level (or endless run) again, back on the in-game screen
+		SceneButton.Make("Restart", over, gc.restartGame, () => over.SetActive(false), () => game.SetActive(true));
+		SceneButton.Make("HomeButton", over, ui.goHome);
 		pg.go_mission_label = Label("Mission", over);
 		pg.coins_double_btn = Panel("DoubleCoins", over, false);
 
@@ -291,6 +296,8 @@ public static class MainScene
 		var popups = Panel("Popups", uiObj);
 		ui.energy_popup = Panel("EnergyPopup", popups, false);
 		Label("Text", ui.energy_popup, "OUT OF ENERGY! CONTINUE FROM THE SAFE ZONE?");
+		SceneButton.Make("Continue", ui.energy_popup, player.resetToSafeZone, () => ui.energy_popup.SetActive(false), player.resumeGame);
+		SceneButton.Make("GiveUp", ui.energy_popup, () => ui.energy_popup.SetActive(false), player.endGame);
 		ui.pause_screen = Panel("PauseScreen", popups, false);
 		gc.pausetips = Label("Tip", ui.pause_screen);
 		ui.notification_popup = Panel("NotificationPopup", popups, false);
@@ -305,6 +312,11 @@ public static class MainScene
 		pg.error_text = Label("Text", pg.unlockPopups[5]);
 		pg.mp_title = Label("Title", pg.unlockPopups[6]);
 		pg.mp_message = Label("Message", pg.unlockPopups[6]);
+		pg.upg_unlock_title = Label("Title", pg.unlockPopups[0]);
+		pg.upg_unlock_subtitle = Label("Subtitle", pg.unlockPopups[0]);
+		pg.upg_lvl_nmb = Label("Level", pg.unlockPopups[0]);
+		pg.upg_type_icon = Add<Image>(Panel("Icon", pg.unlockPopups[0]));
+		Label("Text", pg.unlockPopups[1], "NOT ENOUGH COINS!\nGET MORE COINS IN THE SHOP.");
 		pg.robotUnlockPopup = Panel("RobotUnlockPopup", popups, false);
 		Add<Animator>(pg.robotUnlockPopup);
 		pg.rbu_title = Label("Title", pg.robotUnlockPopup);
@@ -312,9 +324,11 @@ public static class MainScene
 		pg.dragCanvas = new[] { Add<CanvasGroup>(Panel("Drag_0", pg.robotUnlockPopup)), Add<CanvasGroup>(Panel("Drag_1", pg.robotUnlockPopup)) };
 		ui.crate_scene = Panel("CrateScene", popups, false);
 		ui.crate_obj = Panel("Crate", ui.crate_scene, false);
+		pg.pieces_obj = Panel("Pieces", ui.crate_scene, false);
+		pg.uiPieces = Enumerable.Range(1, 4).Select(i => Panel("Pieces_" + robotNames[i], pg.pieces_obj, false)).ToArray();
 
 		// missions list
-		var list = Panel("MissionList", uiObj, false);
+		var list = Panel("MissionList", uiObj);
 		pg.scroller = Add<ScrollRect>(list);
 		pg.missionContainer = (RectTransform)new GameObject("Container", typeof(RectTransform)).transform;
 		pg.missionContainer.SetParent(list.transform, false);
@@ -327,17 +341,34 @@ public static class MainScene
 		item.trans = (RectTransform)prefab.transform;
 		prefab.transform.SetParent(pg.missionContainer, false);
 		pg.missionItemPrefab = prefab;
+		pg.missionItems = new missionItem[100];
+		pg.missionItems[0] = item;
 
 		// workshop texts
-		var shop = Panel("RobotSelect", uiObj, false);
+		var shop = Panel("RobotSelect", uiObj);
+		pg.rs_anim = shop.GetComponent<Animator>();
 		pg.robot_name_label = Label("Name", ui.char_preview_scene);
-		pg.robot_upgrades_label = Label("Upgrades", shop);
-		pg.upgrade_name_label = Label("UpgradeName", shop);
-		pg.upgrade_description_label = Label("UpgradeDescription", shop);
-		pg.upgrade_price_label = Label("UpgradePrice", shop);
-		pg.buy_price_label = Label("BuyPrice", shop);
-		pg.piecesLabel = Label("Pieces", shop);
-		pg.unlock_label = Label("Unlock", shop);
+		pg.unlocked_ui = Panel("Unlocked", shop, false);
+		pg.locked_ui = Panel("Locked", shop, false);
+		pg.robot_upgrades_label = Label("Upgrades", pg.unlocked_ui);
+		pg.upgrade_alerts = new[] { "Weapon", "Jetpack", "Armor", "Energy" }.Select(n => Panel("Alert" + n, pg.unlocked_ui, false)).ToArray();
+		Image bar(string n) => Add<Image>(Panel(n, pg.unlocked_ui));
+		pg.speed_sprite = bar("SpeedBar"); pg.damage_sprite = bar("DamageBar"); pg.damage_sprite_upg = bar("DamageUpgBar");
+		pg.armor_sprite = bar("ArmorBar"); pg.armor_sprite_upg = bar("ArmorUpgBar");
+		pg.damage_sprite_upg_size = (RectTransform)pg.damage_sprite_upg.transform;
+		pg.armor_sprite_upg_size = (RectTransform)pg.armor_sprite_upg.transform;
+		var upgrade = Panel("Upgrade", shop);
+		pg.upgrade_name_label = Label("UpgradeName", upgrade);
+		pg.upgrade_description_label = Label("UpgradeDescription", upgrade);
+		pg.upgrade_price_label = Label("UpgradePrice", upgrade);
+		pg.upgradeImages = Enumerable.Range(1, 5).Select(i => Add<Image>(Panel("UpgradeLevel_" + i, upgrade))).ToArray();
+		pg.upgradeSprites = new[] { new Sprite { name = "level_done" }, new Sprite { name = "level_open" } };
+		pg.uppgrade_btn = Panel("UpgradeButton", upgrade, false);
+		pg.buy_price_label = Label("BuyPrice", pg.locked_ui);
+		pg.piecesLabel = Label("Pieces", pg.locked_ui);
+		pg.unlock_label = Label("Unlock", pg.locked_ui);
+		pg.select_robot_btn = Panel("SelectButton", shop, false);
+		pg.buy_robot_btn = Panel("BuyButton", shop, false);
 	}
 
 	/// <summary>The mission labels and targets the inspector held, from host/missions.txt (TARGET|LABEL a line).</summary>

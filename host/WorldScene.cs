@@ -23,8 +23,9 @@ public static class WorldScene
 			for (int id = MainScene.WorldFirstLevel[w]; id < MainScene.WorldFirstLevel[w + 1]; id++)
 				lc.ads[id] = level(id, world.transform);
 		}
-		lc.tut = Add<tutController>(Obj("Tutorial", root));
+		lc.tut = TutorialScene.Build(lc);
 		gc.char_obj.tut = lc.tut;
+		BossScene.Build(lc);
 		Placeholders.Fill(root);
 	}
 
@@ -35,10 +36,7 @@ public static class WorldScene
 		info.camSpeed = 2;
 		info.time_limit = 30;
 		info.endTarget = Obj("EndTarget", go, info.finish_pos + 10).transform;
-		var coins = Obj("Coins", go);
-		for (int i = 0; i < 3; i++) pickup<coinInfo>("Coin", "coin", coins.transform, 10 + 5 * i);
-		var stars = Obj("Stars", go);
-		for (int i = 1; i <= 3; i++) pickup<starInfo>("Star", "star", stars.transform, 15 * i).star_nmb = i;
+		LevelContent.Build(id, info);
 		return go;
 	}
 

@@ -14,10 +14,12 @@ namespace UnityEngine
 	{
 		internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
+		/// <summary>The objects with no parent, kept as objects are made, parented and destroyed.</summary>
+		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static readonly List<Action> pending = new List<Action>();
 		internal static string currentScene = "main";
 		internal static bool loading;
@@ -36,19 +38,20 @@ namespace UnityEngine
 			string scene = currentScene;
 			loading = false;
 			currentScene = "main";
-			foreach (var go in objects.Where(g => g.scene == scene && g.transform.parent == null).ToList())
+			foreach (var go in roots.Where(g => g.scene == scene).ToList())
 				if (go.activeInHierarchy) activeChanged(go, true);
 		}
 		/// <summary>Takes a prefab out of the scene: it is not updated or found, only cloned.</summary>
 		public static GameObject MakeAsset(GameObject go)
 		{
+			roots.Remove(go);
 			foreach (Transform t in go.transform.allDescendants(true)) objects.Remove(t.gameObject);
 			return go;
 		}
 		/// <summary>Removes every object and pending work (a new start).</summary>
 		public static void Reset()
 		{
-			Logged = null; objects.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); pending.Clear();
+			Logged = null; objects.Clear(); roots.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); pending.Clear();
 			Time.reset(); Input.reset(); SceneManager.reset(); fixedAccumulator = 0; loading = false; currentScene = "main";
 		}
 
@@ -82,17 +85,29 @@ namespace UnityEngine
 			Input.endFrame();
 		}
 
-		static IEnumerable<MonoBehaviour> behaviours() { return objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()); }
+		/// <summary>The behaviours on objects active in the hierarchy, walking down from the roots past inactive subtrees.</summary>
+		static List<MonoBehaviour> behaviours()
+		{
+			var list = new List<MonoBehaviour>();
+			foreach (var go in roots.ToList()) collect(go.transform, list);
+			return list;
+		}
+		static void collect(Transform t, List<MonoBehaviour> list)
+		{
+			if (!t.gameObject._active) return;
+			foreach (var c in t.gameObject.components) if (c is MonoBehaviour mb) list.Add(mb);
+			foreach (var child in t.children) collect(child, list);
+		}
 		static void broadcast(string message, object arg)
 		{
-			foreach (var mb in behaviours().ToList())
+			foreach (var mb in behaviours())
 				if (mb.started && mb.isActiveAndEnabled && !mb.destroyed && find(mb.GetType(), message) != null) runMessage(mb, message, arg);
 		}
 
 		// ---- messages ----
 		internal static MethodInfo find(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			var key = (type, name);
 			if (methods.TryGetValue(key, out var m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -269,7 +284,7 @@ namespace UnityEngine
 			var nt = go.transform;
 			nt.localPosition = t.localPosition; nt.localRotation = t.localRotation; nt.localScale = t.localScale;
 			if (t is RectTransform rt) { ((RectTransform)nt).sizeDelta = rt.sizeDelta; ((RectTransform)nt).anchoredPosition = rt.anchoredPosition; }
-			foreach (var child in t.children) { var ct = cloneTree(child, map, clones); ct._parent = nt; nt.children.Add(ct); }
+			foreach (var child in t.children) { var ct = cloneTree(child, map, clones); roots.Remove(ct.gameObject); ct._parent = nt; nt.children.Add(ct); }
 			return nt;
 		}
 		static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(MonoBehaviour), typeof(Transform) };
@@ -304,7 +319,7 @@ namespace UnityEngine
 			if (name.Contains("/"))
 			{
 				var parts = name.Split('/');
-				foreach (var go in objects.Where(g => g.name == parts[0] && g.transform.parent == null))
+				foreach (var go in roots.Where(g => g.name == parts[0]))
 				{
 					var t = go.transform.Find(string.Join("/", parts.Skip(1)));
 					if (t != null) return t.gameObject;

@@ -54,6 +54,7 @@ namespace UnityEngine
 			this.name = name;
 			scene = Engine.currentScene;
 			Engine.objects.Add(this);
+			Engine.roots.Add(this);
 			if (withTransform) attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
 			foreach (var t in components) if (t != typeof(RectTransform)) AddComponent(t);
 		}
@@ -108,6 +109,7 @@ namespace UnityEngine
 			destroyed = true;
 			if (transform.parent != null) transform.parent.children.Remove(transform);
 			Engine.objects.Remove(this);
+			Engine.roots.Remove(this);
 		}
 	}
 
@@ -189,6 +191,8 @@ namespace UnityEngine
 			bool was = gameObject.activeInHierarchy;
 			if (_parent != null) _parent.children.Remove(this);
 			_parent = p;
+			if (p == null) { if (!Engine.roots.Contains(gameObject)) Engine.roots.Add(gameObject); }
+			else Engine.roots.Remove(gameObject);
 			if (p != null) p.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			bool now = gameObject.activeInHierarchy;

@@ -172,7 +172,7 @@ namespace UnityEngine.SceneManagement
 		}
 		public static bool UnloadScene(string name)
 		{
-			foreach (var go in Engine.objects.Where(g => g.scene == name && g.transform.parent == null).ToList()) go.destroyNow();
+			foreach (var go in Engine.roots.Where(g => g.scene == name).ToList()) go.destroyNow();
 			return true;
 		}
 	}

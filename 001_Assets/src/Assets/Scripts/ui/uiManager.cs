@@ -114,6 +114,8 @@ public class uiManager : MonoBehaviour {
 			for (int i = 0; i < stepContainers.Length; i++)
 				stepContainers[i].SetActive(false);
 			gameUI.Play("show", -1, 0);
+			// the mission shows during the level intro, which hides it (the tutorial shows its own)
+			StartCoroutine(gc.pg.showCurrentMission("show"));
 		}
 
 		currentMenu = "game";

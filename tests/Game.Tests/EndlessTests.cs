@@ -1,0 +1,115 @@
+using System.Linq;
+using SA.Common.Pattern;
+using UnityEngine;
+using Xunit;
+
+// J12: endless mode.
+public class EndlessTests
+{
+	const string HangarUnlocked = "rdr_world_locked_1=1", ForestUnlocked = "rdr_world_locked_2=1";
+
+	static int[] active(Play play, string set) { var el = play.Find<elController>(set); return Enumerable.Range(0, el.sectors.Length).Where(i => el.sectors[i].activeSelf).ToArray(); }
+
+	/// <summary>Spawns sectors with the Space key until one with a pit is showing; its path.</summary>
+	static string pit(Play play, string set)
+	{
+		var el = play.Find<elController>(set);
+		for (int n = 0; n < 40; n++)
+		{
+			int i = active(play, set).FirstOrDefault(k => el.sectors[k].transform.Find("Pit") != null, -1);
+			if (i >= 0) return set + "/Sector_" + i + "/Pit";
+			play.Run("key space down", "key space up");
+		}
+		return null;
+	}
+
+	[Fact]
+	public void EndlessSpawnsSectorsAheadGivesTheirBonusAndAfterDeathTalliesSubmitsAndRestarts()
+	{
+		using var play = new Play(HangarUnlocked);
+		Assert.Contains("LOADING ENDLESS MODE...", play.Run("tap UI playEndless 1"));
+		Assert.Contains("UI/Game/MetersUI/Meters:", play.Run("wait 2"));
+		var elc = play.Find<endlessController>("EndlessLevels");
+		var gc = play.Find<gameController>("GameController");
+		var hangar = play.Find<elController>("HangarLevels");
+		Assert.Equal(new[] { 0f, 50f, 100f }, active(play, "HangarLevels").Select(i => hangar.sectors[i].transform.position.z).OrderBy(z => z));
+
+		play.Run("enter Player EnterSector");
+		Assert.Equal(25, elc.sectorCollider.position.z);
+		Assert.Equal(4, active(play, "HangarLevels").Length);
+		Assert.Contains("UI/Game/Score: 25", play.Run("enter Player HangarLevels/Sector_" + hangar.sectors_queue[0] + "/ExitSector"));
+
+		string end = play.Run("enter Player " + pit(play, "HangarLevels"), "wait 6");
+		Assert.Matches(@"UI/GameOver/State: YOU RAN \d+m!", end);
+		Assert.Contains(gc.meters_run.ToString("n0") + "m ran!", gc.el_bonus_labels[0].text);
+		Assert.Contains("UI/GameOver/Score: " + (25 + (int)gc.meters_run), end);	// under 100 m the distance counts once
+		Assert.Equal((int)gc.meters_run, Singleton<GooglePlayManager>.Instance.GetLeaderBoard("ENDLESS_HANGAR_LEADERBOARD_ID").GetScoreByPlayerId(GooglePlayManager.LocalPlayerId, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).LongScore);
+
+		play.Run("tap GameController restartGame", "wait 1");
+		Assert.True(play.Find<charController>("Player").gameActive);
+		Assert.True(gc.meters_run < 10);
+		Assert.Equal(150, elc.spawnPoint);
+		Assert.Equal(0, elc.sectors_passed);
+	}
+
+	[Fact]
+	public void SectorBonusGrowsWithTheSectorsPassedButHasAFiveSecondCooldown()
+	{
+		using var play = new Play(HangarUnlocked);
+		play.Run("tap UI playEndless 1", "wait 2", "enter Player EnterSector");
+		var hangar = play.Find<elController>("HangarLevels");
+		string exit0 = "enter Player HangarLevels/Sector_" + hangar.sectors_queue[0] + "/ExitSector", exit1 = "enter Player HangarLevels/Sector_" + hangar.sectors_queue[1] + "/ExitSector";
+		Assert.Contains("Sector Passed! / +25", play.Run(exit0));
+		Assert.DoesNotContain("Sector Passed!", play.Run(exit1));
+		Assert.True(GameHost.find("EndlessLevels/StartPlatform_0").activeSelf);
+		Assert.Contains("Sector Passed! / +50", play.Run("wait 5", exit1));
+		Assert.Equal(75, play.Find<gameController>("GameController").score);
+		Assert.False(GameHost.find("EndlessLevels/StartPlatform_0").activeSelf);
+	}
+
+	[Fact]
+	public void MixSpawnsOnlyUnlockedWorldsAndOneWorldOnlyItsOwnSectorsCleaningTheOldOnes()
+	{
+		using var play = new Play(HangarUnlocked, ForestUnlocked);
+		play.Run("tap UI playEndless 0", "wait 2");
+		for (int i = 0; i < 40; i++) play.Run("key space down", "key space up");
+		Assert.NotEmpty(active(play, "HangarLevels"));
+		Assert.NotEmpty(active(play, "ForestLevels"));
+		Assert.Empty(active(play, "HauntedLevels"));
+		Assert.Equal("lb_endless", play.Find<Leaderboards>("mh").current_leaderboard);
+
+		play.Run("tap UI playEndless 3", "wait 2");
+		Assert.Empty(active(play, "HangarLevels"));
+		Assert.Empty(active(play, "ForestLevels"));
+		Assert.Equal(3, active(play, "HauntedLevels").Length);
+		for (int i = 0; i < 8; i++) play.Run("key space down", "key space up");
+		var haunted = play.Find<elController>("HauntedLevels");
+		float last = play.Find<endlessController>("EndlessLevels").spawnPoint - 50;
+		Assert.Equal(new[] { last - 150, last - 100, last - 50, last }, active(play, "HauntedLevels").Select(i => haunted.sectors[i].transform.position.z).OrderBy(z => z));
+		Assert.Equal(4, haunted.backgrounds.Count(b => b.activeSelf) + haunted.special_bg.Count(b => b.activeSelf));
+		Assert.True(GameHost.find("EndlessLevels/StartPlatform_2").activeSelf);
+		Assert.Equal("haunted_house", play.Find<gameController>("GameController").currentLight);
+		Assert.Equal("lb_endless_haunted_house", play.Find<Leaderboards>("mh").current_leaderboard);
+	}
+
+	[Fact]
+	public void DistanceMissionAndTierAchievementsCompleteAtTheirThresholds()
+	{
+		using var play = new Play(HangarUnlocked, "rr_eco_mis_pg=0_0_0_0_0_18_0_0_0_0_0_1_0");	// endless unlocked, mission 18: run 500 m
+		play.Run("tap UI playEndless 1", "wait 2");
+		var player = play.Find<charController>("Player");
+		var pg = play.Find<progressController>("Progress");
+		var achievements = Singleton<GooglePlayManager>.Instance.UnlockedAchievements;
+		player.transform.position = new Vector3(0, 1.2f, 490);
+		play.Run("wait 0.5");
+		Assert.Equal(18, pg.currentMission);
+		player.transform.position = new Vector3(0, 1.2f, 749.5f);
+		Assert.Contains("MISSION COMPLETED!", play.Run("wait 0.5"));
+		Assert.Equal(19, pg.currentMission);
+		Assert.Contains("cb_ach_endless_tier_1", achievements);
+		Assert.DoesNotContain("cb_ach_endless_tier_2", achievements);
+		player.transform.position = new Vector3(0, 1.2f, 1499.5f);
+		play.Run("wait 1");
+		Assert.Contains("cb_ach_endless_tier_2", achievements);
+	}
+}
