@@ -42,7 +42,7 @@ public static class BossScene
 			s.laser = Thing("StatueLaser", "enemy", s.transform, -2, false);
 			return s.gameObject;
 		}).ToArray();
-		hh.spinnen = Enumerable.Range(0, 3).Select(i => spider(things, i)).ToArray();
+		hh.spinnen = Enumerable.Range(0, 3).Select(i => off(LevelContent.Spider(things, "BossSpider_" + i, 0))).ToArray();
 		hh.kogel = Thing("Kogel", "enemy", hh.bossObject.transform, -2, false);
 		hh.kogel.SetActive(false);
 		hh.shield = Thing<shieldInfo>("BossShield", "shield", hh.bossObject.transform, -1.5f, false).transform;
@@ -159,18 +159,5 @@ public static class BossScene
 		st.tyre = tyre.transform;
 		st.rb = tyre.gameObject.AddComponent<Rigidbody>();
 		return off(st.gameObject);
-	}
-
-	static GameObject spider(Transform parent, int i)
-	{
-		var root = Obj("BossSpider_" + i, parent);
-		var si = root.AddComponent<spinInfo>();
-		si.animations = root.AddComponent<Animation>();
-		var body = Thing<spinHit>("SpiderBody", "spin", root.transform, 0, false);
-		body.parent = si;
-		si.spin_obj = body.gameObject;
-		si.spinHit = body.gameObject.AddComponent<Animator>();
-		si.exp_pos = body.transform;
-		return off(root);
 	}
 }

@@ -63,7 +63,7 @@ public static class LevelContent
 		}
 		else if (world == 2)
 		{
-			spider(enemies);
+			Spider(enemies, "Spider", 44);
 			katapult(enemies);
 			cannon(hazards);
 			Thing("Water", "water", hazards, 58);
@@ -206,9 +206,10 @@ public static class LevelContent
 		Thing<ufoSwitch>("UfoSwitch", "ufo_switch", root.transform, -15).parent = uc;
 	}
 
-	static void spider(Transform enemies)
+	/// <summary>A spider (spinInfo) with its body to shoot (spinHit); the haunted house boss has them too.</summary>
+	public static GameObject Spider(Transform parent, string name, float z)
 	{
-		var root = Obj("Spider", enemies, 44);
+		var root = Obj(name, parent, z);
 		var si = root.AddComponent<spinInfo>();
 		si.animations = root.AddComponent<Animation>();
 		var body = Thing<spinHit>("SpiderBody", "spin", root.transform, 0, false);
@@ -216,6 +217,7 @@ public static class LevelContent
 		si.spin_obj = body.gameObject;
 		si.spinHit = body.gameObject.AddComponent<Animator>();
 		si.exp_pos = body.transform;
+		return root;
 	}
 
 	static void katapult(Transform enemies)

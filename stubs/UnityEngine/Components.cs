@@ -18,7 +18,6 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration, int layer) { state = stateName; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public void StopPlayback() { }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { nameHash = Animator.StringToHash(state) }; }
 		public static int StringToHash(string name) { int h = 0; foreach (char c in name) h = h * 31 + c; return h; }
 	}
@@ -73,21 +72,18 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f;
-		public bool loop, mute, playOnAwake;
+		public bool loop, mute;
 		public bool isPlaying;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { isPlaying = true; }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float aspect = 16f / 9f, fieldOfView = 60f;
+		public float aspect = 16f / 9f;
 		public RenderTexture targetTexture;
 		public static Camera main { get { foreach (var go in Engine.All) if (go.tag == "MainCamera" && go.activeInHierarchy) { var c = go.GetComponent<Camera>(); if (c != null && c.enabled) return c; } return null; } }
-		public int renders;
-		public void Render() { renders++; }
+		public void Render() { }
 	}
 
 	public class Texture : Object { public int width, height; }
@@ -108,15 +104,13 @@ namespace UnityEngine
 		public byte[] EncodeToPNG() { return new byte[width * height > 0 ? 8 : 0]; }
 	}
 	public class Sprite : Object { }
-	public class Material : Object { public Color color = Color.white; public Texture mainTexture; }
+	public class Material : Object { public Color color = Color.white; }
 	public class Mesh : Object { }
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public Material sharedMaterial;
-		public Material[] materials = new Material[0];
 	}
 	public class MeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
@@ -126,18 +120,17 @@ namespace UnityEngine
 
 	public class Collider : Component { public bool enabled = true, isTrigger; }
 	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
-	public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
-	public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2f; public Vector3 center; }
-	public class SphereCollider : Collider { public float radius = 0.5f; }
+	public class MeshCollider : Collider { public Mesh sharedMesh; }
+	public class CapsuleCollider : Collider { }
 
 	[Flags]
 	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag;
-		public bool useGravity = true, isKinematic;
+		public Vector3 velocity;
+		public float mass = 1f;
+		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)

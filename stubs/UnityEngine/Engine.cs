@@ -131,7 +131,7 @@ namespace UnityEngine
 			if (arg == null || t.IsInstanceOfType(arg)) return arg;
 			try { return Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture); } catch { return arg; }
 		}
-		internal static void logException(Exception e) { Log(e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim()); if (Environment.GetEnvironmentVariable("ENGINE_TRACE") != null) Log(e.StackTrace); }
+		internal static void logException(Exception e) { Log(e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim()); }
 		/// <summary>Runs a message; one that returns IEnumerator is started as a coroutine, as Unity does.</summary>
 		internal static void runMessage(Component c, string name, object arg)
 		{
@@ -139,12 +139,12 @@ namespace UnityEngine
 			if (r is IEnumerator e && c is MonoBehaviour mb) startCoroutine(mb, e);
 		}
 		internal static void call(Component c, string name) { if (find(c.GetType(), name) != null) runMessage(c, name, null); }
-		internal static void sendMessage(GameObject go, string name, object arg, bool hasArg, bool require = true)
+		internal static void sendMessage(GameObject go, string name, object arg, bool hasArg)
 		{
 			bool any = false;
 			foreach (var c in go.components.ToList())
 				if (c is MonoBehaviour && find(c.GetType(), name) != null) { any = true; runMessage(c, name, arg); }
-			if (!any && require) Log("SendMessage " + name + " has no receiver!");
+			if (!any) Log("SendMessage " + name + " has no receiver!");
 		}
 
 		/// <summary>A physics contact the host delivers to both objects (message OnTriggerEnter, OnTriggerExit or OnCollisionEnter).</summary>
@@ -313,21 +313,6 @@ namespace UnityEngine
 			}
 			return v;
 		}
-
-		internal static GameObject find(string name)
-		{
-			if (name.Contains("/"))
-			{
-				var parts = name.Split('/');
-				foreach (var go in roots.Where(g => g.name == parts[0]))
-				{
-					var t = go.transform.Find(string.Join("/", parts.Skip(1)));
-					if (t != null) return t.gameObject;
-				}
-				return null;
-			}
-			return objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
 	}
 
 	public class YieldInstruction { }
@@ -339,12 +324,10 @@ namespace UnityEngine
 		internal object wait;
 		internal int frame;
 		internal float until;
-		internal string method;
 	}
 	public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; } }
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 	public class AsyncOperation : YieldInstruction
 	{
 		public float progress;

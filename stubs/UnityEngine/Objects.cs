@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.instantiate(original, parent); }
 		public static Object Instantiate(Object original) { return Engine.instantiate(original, null); }
 		public static Object Instantiate(Object original, Transform parent) { return Engine.instantiate(original, parent); }
-		public static T FindObjectOfType<T>() where T : Object { return Engine.objects.SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => c != null); }
 	}
 
 	public class GameObject : Object
@@ -75,7 +74,6 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (was != now) Engine.activeChanged(this, now);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -89,16 +87,10 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return transform.allDescendants(true).Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c != null); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.allDescendants(true).Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray(); }
 
 		public void SendMessage(string methodName) { Engine.sendMessage(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.sendMessage(this, methodName, value, true); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.sendMessage(this, methodName, value, true, options == SendMessageOptions.RequireReceiver); }
 
-		public static GameObject Find(string name) { return Engine.find(name); }
-		public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		internal override void destroyNow()
 		{
@@ -113,8 +105,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
@@ -125,11 +115,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		internal override void destroyNow()
 		{
 			if (this is Transform) return;
@@ -161,17 +148,12 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return Engine.startCoroutine(this, (IEnumerator)Engine.invoke(this, methodName, null, false)); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.stack.Contains(routine)) c.done = true; }
-		public void StopCoroutine(string methodName) { foreach (var c in coroutines) if (c.method == methodName) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -199,7 +181,6 @@ namespace UnityEngine
 			if (was != now) Engine.activeChanged(gameObject, now);
 		}
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -207,7 +188,6 @@ namespace UnityEngine
 			return t;
 		}
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		internal IEnumerable<Transform> allDescendants(bool self)
 		{
 			if (self) yield return this;
@@ -224,8 +204,6 @@ namespace UnityEngine
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -237,10 +215,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
-		public void Translate(Vector3 v) { localPosition += localRotation * v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
 		{

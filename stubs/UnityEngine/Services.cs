@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return _unscaled; } }
 		public static float time { get { return _time; } }
 		public static float realtimeSinceStartup { get { return _real; } }
-		public static float unscaledTime { get { return _real; } }
 		internal static void advance(float dt) { frameCount++; _unscaled = dt; _delta = dt * timeScale; _time += _delta; _real += dt; }
 		internal static void reset() { _time = _real = _delta = _unscaled = 0; timeScale = 1f; frameCount = 0; }
 	}
@@ -86,12 +85,9 @@ namespace UnityEngine
 		public static void SetString(string k, string v) { set(k, v ?? ""); }
 		public static int GetInt(string k) { return GetInt(k, 0); }
 		public static int GetInt(string k, int d) { return values.TryGetValue(k, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var r) ? r : d; }
-		public static float GetFloat(string k) { return GetFloat(k, 0f); }
-		public static float GetFloat(string k, float d) { return values.TryGetValue(k, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var r) ? r : d; }
 		public static string GetString(string k) { return GetString(k, ""); }
 		public static string GetString(string k, string d) { return values.TryGetValue(k, out var v) ? v : d; }
 		public static bool HasKey(string k) { return values.ContainsKey(k); }
-		public static void DeleteKey(string k) { values.Remove(k); Save(); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 
@@ -107,11 +103,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
-		public static string persistentDataPath = Path.GetTempPath();
-		public static bool isMobilePlatform;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 	}
-	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public static class Resources
 	{
@@ -124,13 +116,11 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
 	public static class RenderSettings
 	{
 		public static Color fogColor, ambientSkyColor, ambientEquatorColor, ambientGroundColor;
-		public static bool fog;
 	}
 
 	public static class ScreenCapture

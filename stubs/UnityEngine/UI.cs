@@ -10,7 +10,7 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour { public Color color = Color.white; }
 	public class Text : Graphic { public string text = ""; public int fontSize = 14; }
 	public class Image : Graphic { public Sprite sprite; public float fillAmount = 1f; public void SetNativeSize() { } }
-	public class ScrollRect : Behaviour { public float verticalNormalizedPosition = 1f; }
+	public class ScrollRect : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems
