@@ -16,7 +16,7 @@ public static class BossScene
 	{
 		var hangar = boss<hangarBoss>(lc, 28, 1, "HangarBoss", 30, 3, out var things);
 		hangar.bullets = lasers("BossLaser", things, 6);
-		hangar.spikeObjects = Enumerable.Range(0, 6).Select(i => spikeTyre(things, i)).ToArray();
+		hangar.spikeObjects = Enumerable.Range(0, 6).Select(i => sneezeTyre(things, i)).ToArray();
 		lc.boss1 = hangar;
 
 		var forest = boss<forestBossController>(lc, 53, 2, "ForestBoss", 30, 4, out things);
@@ -147,17 +147,11 @@ public static class BossScene
 		}).ToArray();
 	}
 
-	/// <summary>A sneezed spike tyre: the pushing spikeTyre with its "spike_tyre" body (tyreHealth).</summary>
-	static GameObject spikeTyre(Transform parent, int i)
+	/// <summary>A sneezed spike tyre: the level's spike tyre, of the boss type.</summary>
+	static GameObject sneezeTyre(Transform parent, int i)
 	{
-		var st = Thing<spikeTyre>("SneezeTyre_" + i, "tyre_trigger", parent, 0);
+		var st = LevelContent.SpikeTyre(parent, "SneezeTyre_" + i, 0, 0);
 		st.type = "boss";
-		var tyre = Thing<tyreHealth>("spike_tyre", "enemy", st.transform, 0, false);
-		tyre.parent = st;
-		tyre.spikeHit = tyre.gameObject.AddComponent<Animator>();
-		st.tyreObj = tyre.gameObject;
-		st.tyre = tyre.transform;
-		st.rb = tyre.gameObject.AddComponent<Rigidbody>();
 		return off(st.gameObject);
 	}
 }

@@ -55,7 +55,7 @@ public static class LevelContent
 		var enemies = Obj("Enemies", go).transform;
 		if (world == 1)
 		{
-			spikeTyre(enemies);
+			SpikeTyre(enemies, "SpikeTyre", 30, 15);
 			turret(enemies);
 			ufo(enemies);
 			Thing<laserPaal>("LaserPole", "enemy", hazards, 48, false).gameObject.AddComponent<Animator>();
@@ -142,15 +142,17 @@ public static class LevelContent
 		return t;
 	}
 
-	static void spikeTyre(Transform enemies)
+	/// <summary>A spike tyre: the pushing spikeTyre trigger with its "spike_tyre" body (tyreHealth); the hangar boss sneezes them too.</summary>
+	public static spikeTyre SpikeTyre(Transform parent, string name, float z, float tyreZ)
 	{
-		var st = Thing<spikeTyre>("SpikeTyre", "tyre_trigger", enemies, 30);
-		var tyre = Thing<tyreHealth>("spike_tyre", "enemy", st.transform, 15, false);
+		var st = Thing<spikeTyre>(name, "tyre_trigger", parent, z);
+		var tyre = Thing<tyreHealth>("spike_tyre", "enemy", st.transform, tyreZ, false);
 		tyre.parent = st;
 		tyre.spikeHit = tyre.gameObject.AddComponent<Animator>();
 		st.tyreObj = tyre.gameObject;
 		st.tyre = tyre.transform;
 		st.rb = tyre.gameObject.AddComponent<Rigidbody>();
+		return st;
 	}
 
 	/// <summary>Enemy lasers (tag "bullet") the player runs into.</summary>
