@@ -43,8 +43,11 @@ public static class BossScene
 			return s.gameObject;
 		}).ToArray();
 		hh.spinnen = Enumerable.Range(0, 3).Select(i => off(LevelContent.Spider(things, "BossSpider_" + i, 0))).ToArray();
-		hh.kogel = Thing("Kogel", "enemy", hh.bossObject.transform, -2, false);
-		hh.kogel.SetActive(false);
+		// the knight's cannon ball: a bomb, waking the statues it passes; the robot's bomb contact disables its trigger
+		var kogel = Thing<triggerCollider>("Kogel", "bomb", hh.bossObject.transform, -2);
+		kogel.trigger = kogel.GetComponent<BoxCollider>();
+		kogel.sprite_anim = kogel.gameObject.AddComponent<Animator>();
+		hh.kogel = off(kogel.gameObject);
 		hh.shield = Thing<shieldInfo>("BossShield", "shield", hh.bossObject.transform, -1.5f, false).transform;
 		lc.boss3 = hh;
 	}

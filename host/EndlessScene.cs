@@ -19,7 +19,6 @@ public static class EndlessScene
 	{
 		var root = Obj("EndlessLevels", (Transform)null, 0, false);
 		var elc = root.AddComponent<endlessController>();
-		elc.gc = gameController.ggc;
 		elc.startPlatform = Enumerable.Range(0, 3).Select(i => Obj("StartPlatform_" + i, root, 0, false)).ToArray();
 
 		// the sector trigger: startEndlessMode puts it at z -25; each time the robot enters it, setTarget.finishLevel

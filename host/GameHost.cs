@@ -1,7 +1,6 @@
 // The Unity player's part: builds the main scene, registers the level scenes, runs 60 frames a second
 // of game time and carries out the commands (tap, wait, key, enter, exit, collide, show, screen).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -49,10 +48,12 @@ public class GameHost
 			switch (parts[0])
 			{
 				case "tap":
-					need(parts, 3);
+					need(parts, 2);
 					var target = find(parts[1]);
 					if (!target.activeInHierarchy) throw new ArgumentException(parts[1] + " is not showing");
-					tap(target, parts[2], parts.Skip(3).ToArray(), output); Wait(Frame); break;
+					var button = target.GetComponent<SceneButton>();
+					if (button == null) throw new ArgumentException(parts[1] + " is not a button or control");
+					button.Press(parts.Length > 2 ? parts[2] : null, pointer(parts.Length > 3 ? parts[3] : "0,0")); Wait(Frame); break;
 				case "wait": need(parts, 2); Wait(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
 				case "key":
 					need(parts, 3);
@@ -111,38 +112,12 @@ public class GameHost
 		return pick[0];
 	}
 
-	static void tap(GameObject go, string method, string[] args, StringBuilder output)
+	/// <summary>The pointer of a control's event, at X,Y on the screen.</summary>
+	static PointerEventData pointer(string xy)
 	{
-		bool any = false;
-		foreach (var c in go.GetComponents<MonoBehaviour>())
-		{
-			var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-			if (m == null) continue;
-			any = true;
-			var ps = m.GetParameters();
-			var values = new object[args.Length];
-			for (int i = 0; i < args.Length; i++) values[i] = convert(args, i, ps[i].ParameterType);
-			object r;
-			try { r = m.Invoke(c, values); }
-			catch (TargetInvocationException e) { Engine.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message); continue; }
-			if (r is IEnumerator routine) c.StartCoroutine(routine);
-		}
-		if (!any) throw new ArgumentException(go.name + " has no public " + method + " taking " + args.Length + " argument(s)");
-	}
-
-	static object convert(string[] args, int i, Type t)
-	{
-		string a = args[i];
-		if (t == typeof(string)) return a;
-		if (t == typeof(int)) return int.Parse(a, CultureInfo.InvariantCulture);
-		if (t == typeof(float)) return float.Parse(a, CultureInfo.InvariantCulture);
-		if (t == typeof(bool)) return bool.Parse(a);
-		if (typeof(BaseEventData).IsAssignableFrom(t))
-		{
-			var xy = a.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-			return new PointerEventData { position = new Vector2(xy[0], xy.Length > 1 ? xy[1] : 0), pressPosition = new Vector2(xy[0], xy.Length > 1 ? xy[1] : 0) };
-		}
-		throw new ArgumentException("can't pass " + a + " as " + t.Name);
+		var v = xy.Split(',').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+		var at = new Vector2(v[0], v.Length > 1 ? v[1] : 0);
+		return new PointerEventData { position = at, pressPosition = at };
 	}
 
 	static void show(GameObject go, StringBuilder output)

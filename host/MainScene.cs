@@ -28,6 +28,7 @@ public static class MainScene
 		var pg = Add<progressController>(Obj("Progress", (Transform)null));
 		var uiObj = Obj("UI", (Transform)null);
 		var ui = Add<uiManager>(uiObj);
+		ui.allow_recording = true;
 		var mh = Obj("mh", (Transform)null);
 		var helper = Add<mobileHelper>(mh);
 		Add<Leaderboards>(mh);
@@ -186,7 +187,14 @@ public static class MainScene
 		pg.coins_label = Label("Coins", home, "0");
 		var stats = Panel("Stats", home);
 		pg.progressTexts = Enumerable.Range(0, 12).Select(i => Label("Stat_" + i, stats)).ToArray();
-		pg.endless_btns = new[] { Panel("EndlessLocked", home), Panel("EndlessButton", home, false) };
+		pg.endless_btns = new[] { Panel("EndlessLocked", home), Panel("EndlessButtons", home, false) };
+		for (int w = 0; w < 4; w++) { int wid = w; SceneButton.Make("Endless_" + w, pg.endless_btns[1], () => ui.playEndless(wid)); }
+		SceneButton.Make("WorkshopButton", home, pg.showRobotSelect);
+		SceneButton.Make("ShopButton", home, pg.showShop);
+		SceneButton.Make("MissionsButton", home, pg.createMissionUI);
+		SceneButton.Make("StatsButton", home, pg.showStatsRobot);
+		bool pp = true;	// the post-processing switch, on at start
+		SceneButton.Make("PostProcessing", home, () => gc.mh.GetComponent<mobileHelper>().togglePP((pp = !pp).ToString()));
 
 		// world cards and level cards
 		ui.worldContainers = new worldInfo[4];
@@ -202,6 +210,7 @@ public static class MainScene
 			info.firstWorld = w == 0;
 			info.lastWorld = w == 3;
 			info.ui = ui;
+			SceneButton.Make(card, info.loadLevels);
 			info.locked_content = Panel("Locked", card, false);
 			info.unlocked_content = Panel("Unlocked", card, false);
 			info.stars_needed_label = Label("StarsNeeded", info.locked_content);
@@ -222,6 +231,7 @@ public static class MainScene
 				li.firstLevel = id == first;
 				li.lastLevel = id == last;
 				li.ui = ui;
+				SceneButton.Make(lc, li.playLevel);
 				li.locked_content = Panel("Locked", lc, false);
 				li.unlocked_content = Panel("Unlocked", lc, false);
 				li.stars_label = Panel("StarsLabel", li.unlocked_content, false);
@@ -277,6 +287,18 @@ public static class MainScene
 		ui.stepContainers = Enumerable.Range(0, 7).Select(i => Panel("Step_" + (i + 1), ui.tutPopup, false)).ToArray();
 		ui.startBtnObject = Panel("StartButton", game, false);
 		ui.startBtn = Add<Animator>(ui.startBtnObject);
+		// the tutorial is in the world scene: its buttons reach it through levelContainer.wlc, as charController does
+		SceneButton.Make(ui.startBtnObject, () => levelContainer.wlc.tut.startTutStep());
+		SceneButton.Make("NextStep", ui.stepContainers[6], () => levelContainer.wlc.tut.nextStep());
+		SceneButton.Make("RetryStep", ui.stepContainers[6], () => levelContainer.wlc.tut.resetStep());
+		SceneButton.Make("PauseButton", game, ui.pauseGame);
+		// the in-game controls: the EventTrigger entries of the steer, jetpack, slide and shoot buttons and the drag area
+		SceneButton.Make("SteerLeft", game).On("down", e => player.moveLeft(true)).On("up", e => player.moveLeft(false));
+		SceneButton.Make("SteerRight", game).On("down", e => player.moveRight(true)).On("up", e => player.moveRight(false));
+		SceneButton.Make("JetpackButton", game).On("down", e => player.startJump()).On("up", e => player.cancelJet());
+		SceneButton.Make("SlideButton", game).On("down", e => player.startSlide());
+		SceneButton.Make("ShootButton", game).On("down", e => player.shootLaser()).On("up", e => player.stopShooting());
+		SceneButton.Make("DragArea", game).On("begindrag", player.startDrag).On("drag", player.moveDrag).On("enddrag", e => player.endDrag());
 		ui.bossUI = Panel("BossUI", game, false);
 		gc.healthbar = Add<Image>(Panel("BossHealthBar", ui.bossUI));
 		ui.tut_help = Panel("TutHelp", game, false);
@@ -287,24 +309,29 @@ public static class MainScene
 		ui.gameover_score_txt = Label("Score", over);
 		ui.gameover_stars = Enumerable.Range(0, 3).Select(i => Panel("Star_" + i, over, false)).ToArray();
 		// restart: the level (or endless run) again, back on the in-game screen
-		SceneButton.Make("Restart", over, gc.restartGame, () => over.SetActive(false), () => game.SetActive(true));
+		SceneButton.Make("Restart", over, gc.restartGame, gc.hideEndlessBonusUI, () => over.SetActive(false), () => game.SetActive(true));
 		SceneButton.Make("HomeButton", over, ui.goHome);
+		SceneButton.Make("ShareButton", over, player.shareScreenshot);
+		SceneButton.Make("LeaderboardsButton", over, gc.mh.GetComponent<Leaderboards>().showLeaderBoards);
 		pg.go_mission_label = Label("Mission", over);
-		pg.coins_double_btn = Panel("DoubleCoins", over, false);
+		pg.coins_double_btn = SceneButton.Make(Panel("DoubleCoins", over, false), pg.doubleCoins).gameObject;
 
 		// popups over every screen
 		var popups = Panel("Popups", uiObj);
 		ui.energy_popup = Panel("EnergyPopup", popups, false);
 		Label("Text", ui.energy_popup, "OUT OF ENERGY! CONTINUE FROM THE SAFE ZONE?");
-		SceneButton.Make("Continue", ui.energy_popup, player.resetToSafeZone, () => ui.energy_popup.SetActive(false), player.resumeGame);
+		SceneButton.Make("Continue", ui.energy_popup, ui.continueGame);
 		SceneButton.Make("GiveUp", ui.energy_popup, () => ui.energy_popup.SetActive(false), player.endGame);
 		ui.pause_screen = Panel("PauseScreen", popups, false);
 		gc.pausetips = Label("Tip", ui.pause_screen);
 		ui.notification_popup = Panel("NotificationPopup", popups, false);
 		Label("Text", ui.notification_popup, "GET A NOTIFICATION WHEN YOUR NEXT FREE GIFT IS READY?");
+		SceneButton.Make("Yes", ui.notification_popup, gc.mh.GetComponent<Notifications>().askNotifcationPermission, () => ui.notification_popup.SetActive(false));
 		ui.hitarea = Panel("HitArea", popups, false);
 		string[] names = { "Popup_0", "CoinShop", "Shop", "CoinsGained", "UnlockPopup", "ErrorPopup", "MessagePopup" };
 		pg.unlockPopups = names.Select(n => { var p = Panel(n, popups, false); Add<Animator>(p); return p; }).ToArray();
+		foreach (int i in new[] { 0, 1, 2, 4, 5, 6 }) SceneButton.Make("Close", pg.unlockPopups[i], () => pg.hideUnlockPopup(i));
+		SceneButton.Make("WatchAd", pg.unlockPopups[1], pg.watchAdCoins);
 		pg.coins_header = Label("Header", pg.unlockPopups[3]);
 		pg.coins_earned = Label("Earned", pg.unlockPopups[3]);
 		pg.unlock_title = Label("Title", pg.unlockPopups[4]);
@@ -319,11 +346,13 @@ public static class MainScene
 		Label("Text", pg.unlockPopups[1], "NOT ENOUGH COINS!\nGET MORE COINS IN THE SHOP.");
 		pg.robotUnlockPopup = Panel("RobotUnlockPopup", popups, false);
 		Add<Animator>(pg.robotUnlockPopup);
+		SceneButton.Make("Close", pg.robotUnlockPopup, pg.closeRobotUnlockPopup);
 		pg.rbu_title = Label("Title", pg.robotUnlockPopup);
 		pg.rbu_subtitle = Label("Subtitle", pg.robotUnlockPopup);
 		pg.dragCanvas = new[] { Add<CanvasGroup>(Panel("Drag_0", pg.robotUnlockPopup)), Add<CanvasGroup>(Panel("Drag_1", pg.robotUnlockPopup)) };
 		ui.crate_scene = Panel("CrateScene", popups, false);
 		ui.crate_obj = Panel("Crate", ui.crate_scene, false);
+		SceneButton.Make("Close", ui.crate_scene, pg.closeRobotUnlockPopup);
 		pg.pieces_obj = Panel("Pieces", ui.crate_scene, false);
 		pg.uiPieces = Enumerable.Range(1, 4).Select(i => Panel("Pieces_" + robotNames[i], pg.pieces_obj, false)).ToArray();
 
@@ -344,14 +373,17 @@ public static class MainScene
 		pg.missionItems = new missionItem[100];
 		pg.missionItems[0] = item;
 
-		// workshop texts
-		var shop = Panel("RobotSelect", uiObj);
+		// workshop: texts and buttons, shown with the robot preview
+		var shop = Panel("RobotSelect", ui.char_preview_scene);
+		SceneButton.Make("NextRobot", shop, () => pg.changeRobot("next"));
+		SceneButton.Make("PrevRobot", shop, () => pg.changeRobot("prev"));
 		pg.rs_anim = shop.GetComponent<Animator>();
 		pg.robot_name_label = Label("Name", ui.char_preview_scene);
 		pg.unlocked_ui = Panel("Unlocked", shop, false);
 		pg.locked_ui = Panel("Locked", shop, false);
 		pg.robot_upgrades_label = Label("Upgrades", pg.unlocked_ui);
 		pg.upgrade_alerts = new[] { "Weapon", "Jetpack", "Armor", "Energy" }.Select(n => Panel("Alert" + n, pg.unlocked_ui, false)).ToArray();
+		foreach (var n in new[] { "Weapon", "Jetpack", "Armor", "Energy" }) SceneButton.Make(n + "Upgrade", pg.unlocked_ui, () => pg.showUpgrade(n.ToLower()));
 		Image bar(string n) => Add<Image>(Panel(n, pg.unlocked_ui));
 		pg.speed_sprite = bar("SpeedBar"); pg.damage_sprite = bar("DamageBar"); pg.damage_sprite_upg = bar("DamageUpgBar");
 		pg.armor_sprite = bar("ArmorBar"); pg.armor_sprite_upg = bar("ArmorUpgBar");
@@ -363,12 +395,12 @@ public static class MainScene
 		pg.upgrade_price_label = Label("UpgradePrice", upgrade);
 		pg.upgradeImages = Enumerable.Range(1, 5).Select(i => Add<Image>(Panel("UpgradeLevel_" + i, upgrade))).ToArray();
 		pg.upgradeSprites = new[] { new Sprite { name = "level_done" }, new Sprite { name = "level_open" } };
-		pg.uppgrade_btn = Panel("UpgradeButton", upgrade, false);
+		pg.uppgrade_btn = SceneButton.Make(Panel("UpgradeButton", upgrade, false), pg.upgradePowerup).gameObject;
 		pg.buy_price_label = Label("BuyPrice", pg.locked_ui);
 		pg.piecesLabel = Label("Pieces", pg.locked_ui);
 		pg.unlock_label = Label("Unlock", pg.locked_ui);
-		pg.select_robot_btn = Panel("SelectButton", shop, false);
-		pg.buy_robot_btn = Panel("BuyButton", shop, false);
+		pg.select_robot_btn = SceneButton.Make(Panel("SelectButton", shop, false), pg.selectRobot).gameObject;
+		pg.buy_robot_btn = SceneButton.Make(Panel("BuyButton", shop, false), pg.buyRobot).gameObject;
 	}
 
 	/// <summary>The mission labels and targets the inspector held, from host/missions.txt (TARGET|LABEL a line).</summary>

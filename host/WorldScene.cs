@@ -8,7 +8,6 @@ public static class WorldScene
 {
 	public static void Build()
 	{
-		var gc = gameController.ggc;
 		var root = Obj("WorldLevels", (Transform)null);
 		var lc = root.AddComponent<levelContainer>();
 		lc.worldContainers = new GameObject[4];
@@ -24,7 +23,6 @@ public static class WorldScene
 				lc.ads[id] = level(id, world.transform);
 		}
 		lc.tut = TutorialScene.Build(lc);
-		gc.char_obj.tut = lc.tut;
 		BossScene.Build(lc);
 		Placeholders.Fill(root);
 	}

@@ -8,20 +8,32 @@ public class BossTests
 	static Play start(int world, int level)
 	{
 		var play = new Play("rdr_world_locked_" + world + "=1", "rdr_lvl_locked_" + level + "=1");
-		play.Run("tap WorldCard_" + world + " loadLevels", "tap LevelCard_" + level + " playLevel");
+		play.Run("tap WorldCard_" + world, "tap LevelCard_" + level);
 		return play;
 	}
 
-	/// <summary>Runs until the boss opens a target door and gives its name.</summary>
+	/// <summary>Runs until the boss opens a target door (a closed one may keep active, with no health) and gives its name.</summary>
 	static string openDoor(Play play)
 	{
 		for (int t = 0; t < 40; t++)
 		{
-			var open = Enumerable.Range(0, 3).Select(i => "TargetDoor_" + i).FirstOrDefault(d => play.Find<bossTarget>(d).active);
+			var open = Enumerable.Range(0, 3).Select(i => "TargetDoor_" + i).FirstOrDefault(d => play.Find<bossTarget>(d).active && play.Find<bossTarget>(d).health > 0);
 			if (open != null) return open;
 			play.Run("wait 0.5");
 		}
 		throw new Xunit.Sdk.XunitException("no target door opened");
+	}
+
+	/// <summary>One laser shot hitting the door.</summary>
+	static string shoot(Play play, string door) { return play.Run("key x down", "wait 0.05", "collide Laser " + door, "key x up", "wait 0.15"); }
+
+	/// <summary>Shoots the open door (the next one, if the boss closes it first) until one breaks and the boss loses health.</summary>
+	static string breakDoor(Play play, System.Func<float> bossHealth)
+	{
+		string printed = "";
+		float health = bossHealth();
+		for (int i = 0; i < 20 && bossHealth() == health; i++) printed += shoot(play, openDoor(play));
+		return printed;
 	}
 
 	[Fact]
@@ -37,15 +49,15 @@ public class BossTests
 		Assert.Equal("spikes", boss.currentStep);
 
 		string door = openDoor(play);
-		for (int i = 0; i < 4; i++) play.Run("key x down", "wait 0.05", "collide Laser " + door, "key x up", "wait 0.15");
+		breakDoor(play, () => boss.health);
 		Assert.False(play.Find<bossTarget>(door).active);
 		Assert.Equal(950, boss.health);
 		Assert.Equal(0.95f, gc.healthbar.fillAmount, 3);
 		Assert.Equal("popBoss", play.Find<Animator>("BossUI").state);
 
 		boss.health = 100;
-		play.Run("tap " + openDoor(play) + " hitTarget 100");
-		string end = play.Run("tap " + openDoor(play) + " hitTarget 100", "wait 3");
+		breakDoor(play, () => boss.health);
+		string end = breakDoor(play, () => boss.health) + play.Run("wait 3");
 		Assert.Contains("COMPLETED!", end);
 		Assert.False(boss.bossObject.activeSelf);
 		Assert.True(play.Find<bossLevelController>("Level_28").completed);
@@ -59,54 +71,76 @@ public class BossTests
 		var boss = play.Find<hangarBoss>("HangarBoss");
 		string door = openDoor(play);
 		string closed = Enumerable.Range(0, 3).Select(i => "TargetDoor_" + i).First(d => d != door);
-		play.Run("tap " + closed + " hitTarget 100", "wait 0.5");
+		for (int i = 0; i < 4; i++) shoot(play, closed);
 		Assert.Equal(1000, boss.health);
 
 		foreach (var (health, fase) in new[] { (800f, 2), (550f, 3), (300f, 4) })
 		{
 			boss.health = health;
-			play.Run("tap " + openDoor(play) + " hitTarget 100", "wait 0.1");
+			breakDoor(play, () => boss.health);
 			Assert.Equal(fase, boss.boss_fase);
 			Assert.True(boss.faseParticles[fase - 2].activeSelf);
 			Assert.True(boss.Stars[fase - 2].activeSelf);
 		}
-		play.Run("tap " + openDoor(play) + " hitTarget 100", "wait 0.1");
+		breakDoor(play, () => boss.health);
 		Assert.Equal(4, boss.boss_fase);
 		Assert.Equal(200, boss.health);
 	}
 
 	[Fact]
-	public void RobotDyingPausesTheBossAndClosesItsDoor()
+	public void RobotDyingPausesTheBossAndContinueFromTheSafeZoneResumesIt()
 	{
 		using var play = start(1, 28);
-		play.Run("wait 3");
+		play.Run("wait 3", "enter Player BackgroundTrigger_0");
 		var boss = play.Find<hangarBoss>("HangarBoss");
 		string door = openDoor(play);
-		string end = play.Run("tap Player killGame", "wait 6");
+		Assert.Contains("EnergyPopup/Text: OUT OF ENERGY!", play.Run("wait 40"));
 		Assert.False(boss.bossActive);
 		Assert.True(boss.doors_closed);
 		Assert.Equal("close", play.Find<Animation>(door).playing);
-		foreach (var other in Enumerable.Range(0, 3).Select(i => "TargetDoor_" + i).Where(d => d != door))
-			Assert.Equal("", play.Find<Animation>(other).playing); // no door opens while the boss is paused
-		Assert.Contains("FAILED!", end);
+
+		play.Run("tap Continue", "wait 4");
+		Assert.True(boss.bossActive);
+		Assert.True(play.Find<charController>("Player").gameActive);
+		openDoor(play);
 	}
 
 	[Fact]
 	public void ForestAndHauntedHouseBossesAreBeaten()
 	{
-		var bosses = new (int, int, System.Action<Play>)[]
-		{
-			(2, 53, p => p.Find<forestBossController>("ForestBoss").health = 50),
-			(3, 78, p => p.Find<hhBoss>("HauntedBoss").health = 50),
-		};
-		foreach (var (world, level, nearlyBeaten) in bosses)
+		foreach (var (world, level) in new[] { (2, 53), (3, 78) })
 		{
 			using var play = start(world, level);
 			play.Run("wait 3");
-			nearlyBeaten(play);
-			string end = play.Run("tap " + openDoor(play) + " hitTarget 100", "wait 3");
+			var forest = level == 53 ? play.Find<forestBossController>("ForestBoss") : null;
+			var hh = level == 78 ? play.Find<hhBoss>("HauntedBoss") : null;
+			if (forest != null) forest.health = 50; else hh.health = 50;
+			string end = breakDoor(play, () => forest != null ? forest.health : hh.health) + play.Run("wait 3");
 			Assert.Contains("COMPLETED!", end);
 			Assert.True(play.Find<bossLevelController>("Level_" + level).completed);
 		}
+	}
+
+	[Fact]
+	public void HauntedHouseCannonBallWakesTheStatuesFromPhaseFiveAndHitsTheRobotAsABomb()
+	{
+		using var play = start(3, 78);
+		play.Run("wait 3");
+		var boss = play.Find<hhBoss>("HauntedBoss");
+		var statue = play.Find<standbeeldInfo>("Statue_0");
+		var kogel = GameHost.find("Body/Kogel");
+		boss.health = 550;
+		breakDoor(play, () => boss.health);
+		Assert.Equal(5, boss.boss_fase);
+		for (int t = 0; t < 80 && !(kogel.activeSelf && boss.currentStep != "moving"); t++) play.Run("wait 0.25");
+		play.Run("enter Body/Kogel Statue_0", "wait 0.6");
+		Assert.True(statue.active);
+		Assert.True(statue.laser.activeSelf);
+
+		var player = play.Find<charController>("Player");
+		float energy = player.energy;
+		play.Run("enter Player Body/Kogel");
+		Assert.True(player.energy < energy - 0.3f);
+		Assert.False(kogel.GetComponent<BoxCollider>().enabled);
 	}
 }

@@ -6,12 +6,12 @@ using Xunit;
 // J12: endless mode.
 public class EndlessTests
 {
-	const string HangarUnlocked = "rdr_world_locked_1=1", ForestUnlocked = "rdr_world_locked_2=1";
+	const string HangarUnlocked = "rdr_world_locked_1=1", ForestUnlocked = "rdr_world_locked_2=1", EndlessUnlocked = "rr_eco_mis_pg=0_0_0_0_0_0_0_0_0_0_0_1_0";
 
 	static int[] active(Play play, string set) { var el = play.Find<elController>(set); return Enumerable.Range(0, el.sectors.Length).Where(i => el.sectors[i].activeSelf).ToArray(); }
 
 	/// <summary>Spawns sectors with the Space key until one with a pit is showing; its path.</summary>
-	static string pit(Play play, string set)
+	internal static string pit(Play play, string set)
 	{
 		var el = play.Find<elController>(set);
 		for (int n = 0; n < 40; n++)
@@ -26,8 +26,9 @@ public class EndlessTests
 	[Fact]
 	public void EndlessSpawnsSectorsAheadGivesTheirBonusAndAfterDeathTalliesSubmitsAndRestarts()
 	{
-		using var play = new Play(HangarUnlocked);
-		Assert.Contains("LOADING ENDLESS MODE...", play.Run("tap UI playEndless 1"));
+		using (var locked = new Play(HangarUnlocked)) Assert.Contains("error: EndlessButtons/Endless_1 is not showing", locked.Run("tap EndlessButtons/Endless_1"));
+		using var play = new Play(HangarUnlocked, EndlessUnlocked);
+		Assert.Contains("LOADING ENDLESS MODE...", play.Run("tap Endless_1"));
 		Assert.Contains("UI/Game/MetersUI/Meters:", play.Run("wait 2"));
 		var elc = play.Find<endlessController>("EndlessLevels");
 		var gc = play.Find<gameController>("GameController");
@@ -45,8 +46,9 @@ public class EndlessTests
 		Assert.Contains("UI/GameOver/Score: " + (25 + (int)gc.meters_run), end);	// under 100 m the distance counts once
 		Assert.Equal((int)gc.meters_run, Singleton<GooglePlayManager>.Instance.GetLeaderBoard("ENDLESS_HANGAR_LEADERBOARD_ID").GetScoreByPlayerId(GooglePlayManager.LocalPlayerId, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).LongScore);
 
-		play.Run("tap GameController restartGame", "wait 1");
+		play.Run("tap Restart", "wait 1");
 		Assert.True(play.Find<charController>("Player").gameActive);
+		Assert.False(gc.endlessStats.activeSelf);
 		Assert.True(gc.meters_run < 10);
 		Assert.Equal(150, elc.spawnPoint);
 		Assert.Equal(0, elc.sectors_passed);
@@ -55,8 +57,8 @@ public class EndlessTests
 	[Fact]
 	public void SectorBonusGrowsWithTheSectorsPassedButHasAFiveSecondCooldown()
 	{
-		using var play = new Play(HangarUnlocked);
-		play.Run("tap UI playEndless 1", "wait 2", "enter Player EnterSector");
+		using var play = new Play(HangarUnlocked, EndlessUnlocked);
+		play.Run("tap Endless_1", "wait 2", "enter Player EnterSector");
 		var hangar = play.Find<elController>("HangarLevels");
 		string exit0 = "enter Player HangarLevels/Sector_" + hangar.sectors_queue[0] + "/ExitSector", exit1 = "enter Player HangarLevels/Sector_" + hangar.sectors_queue[1] + "/ExitSector";
 		Assert.Contains("Sector Passed! / +25", play.Run(exit0));
@@ -70,15 +72,15 @@ public class EndlessTests
 	[Fact]
 	public void MixSpawnsOnlyUnlockedWorldsAndOneWorldOnlyItsOwnSectorsCleaningTheOldOnes()
 	{
-		using var play = new Play(HangarUnlocked, ForestUnlocked);
-		play.Run("tap UI playEndless 0", "wait 2");
+		using var play = new Play(HangarUnlocked, ForestUnlocked, EndlessUnlocked);
+		play.Run("tap Endless_0", "wait 2");
 		for (int i = 0; i < 40; i++) play.Run("key space down", "key space up");
 		Assert.NotEmpty(active(play, "HangarLevels"));
 		Assert.NotEmpty(active(play, "ForestLevels"));
 		Assert.Empty(active(play, "HauntedLevels"));
 		Assert.Equal("lb_endless", play.Find<Leaderboards>("mh").current_leaderboard);
 
-		play.Run("tap UI playEndless 3", "wait 2");
+		play.Run("enter Player " + pit(play, "HangarLevels"), "wait 6", "tap HomeButton", "wait 2", "tap Endless_3", "wait 2");
 		Assert.Empty(active(play, "HangarLevels"));
 		Assert.Empty(active(play, "ForestLevels"));
 		Assert.Equal(3, active(play, "HauntedLevels").Length);
@@ -96,7 +98,7 @@ public class EndlessTests
 	public void DistanceMissionAndTierAchievementsCompleteAtTheirThresholds()
 	{
 		using var play = new Play(HangarUnlocked, "rr_eco_mis_pg=0_0_0_0_0_18_0_0_0_0_0_1_0");	// endless unlocked, mission 18: run 500 m
-		play.Run("tap UI playEndless 1", "wait 2");
+		play.Run("tap Endless_1", "wait 2");
 		var player = play.Find<charController>("Player");
 		var pg = play.Find<progressController>("Progress");
 		var achievements = Singleton<GooglePlayManager>.Instance.UnlockedAchievements;

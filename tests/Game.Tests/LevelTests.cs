@@ -11,12 +11,12 @@ public class LevelTests
 	static Play start(int world, int level, params string[] saved)
 	{
 		var play = new Play(allWorlds.Concat(saved).ToArray());
-		play.Run("tap WorldCard_" + world + " loadLevels", "tap LevelCard_" + level + " playLevel", "wait 3");
+		play.Run("tap WorldCard_" + world, "tap LevelCard_" + level, "wait 3");
 		return play;
 	}
 
 	/// <summary>One laser fired (the button pressed and let go), then its contact.</summary>
-	static string shot(Play play, string contact) { return play.Run("wait 0.2", "tap Player shootLaser", "tap Player stopShooting", contact); }
+	static string shot(Play play, string contact) { return play.Run("wait 0.2", "tap ShootButton down", "tap ShootButton up", contact); }
 
 	[Fact]
 	public void J4_KeysButtonsAndDragSteerJetpackSlideAndShoot()
@@ -27,7 +27,7 @@ public class LevelTests
 		play.Run("key right down", "wait 0.3", "key right up");
 		float right = strafe.localPosition.x;
 		Assert.True(right > 1);
-		play.Run("tap Player startDrag 100,200", "tap Player moveDrag 40,200", "wait 0.3", "tap Player endDrag");
+		play.Run("tap DragArea begindrag 100,200", "tap DragArea drag 40,200", "wait 0.3", "tap DragArea enddrag");
 		Assert.True(strafe.localPosition.x < right - 1);
 		float energy = player.energy;
 		play.Run("key up down", "wait 1");
@@ -35,7 +35,7 @@ public class LevelTests
 		Assert.True(player.energy < energy - 0.05f);
 		play.Run("key up up", "wait 1.5");
 		Assert.True(player.isGrounded);
-		play.Run("tap Player startSlide");
+		play.Run("tap SlideButton down");
 		Assert.True(player.sliding);
 		play.Run("wait 1.1");
 		play.Run("key x down", "key x up");
@@ -130,7 +130,7 @@ public class LevelTests
 		var player = play.Find<charController>("Player");
 		Assert.Contains("UI/GameOver/State: FAILED!", play.Run("wait 38"));
 		Assert.False(player.gameActive);
-		play.Run("tap Restart Click", "wait 3");
+		play.Run("tap Restart", "wait 3");
 		Assert.True(player.gameActive);
 		Assert.False(GameHost.find("GameOver").activeSelf);
 		Assert.True(player.energy > 0.9f);
@@ -143,7 +143,7 @@ public class LevelTests
 		using var play = start(1, 4);
 		var player = play.Find<charController>("Player");
 		var gc = play.Find<gameController>("GameController");
-		play.Run("tap Player startSlide", "key x down", "key x up", "tap Player startJump");
+		play.Run("tap SlideButton down", "key x down", "key x up", "tap JetpackButton down");
 		Assert.Equal(0, gc.shots_fired);
 		Assert.False(player.jetpack);
 		play.Run("wait 1.2", "enter Player Death", "wait 1", "enter Player Death", "wait 0.1");
@@ -163,7 +163,7 @@ public class LevelTests
 		string popup = play.Run("wait 1");
 		Assert.Contains("UI/Popups/EnergyPopup/Text: OUT OF ENERGY!", popup);
 		Assert.DoesNotContain("State: FAILED!", popup + play.Run("wait 3"));
-		play.Run("tap Continue Click");
+		play.Run("tap Continue");
 		Assert.True(player.energy > 0.99f);
 		Assert.Equal(36, player.playerObject.position.z, 0.5);
 		Assert.True(player.gameActive);
@@ -175,10 +175,10 @@ public class LevelTests
 	{
 		var stars = Enumerable.Range(4, 19).Select(i => "rdr_lvl_stars_" + i + "=3").ToArray(); // 57 of the 60 the forest needs
 		using var play = new Play(new[] { "rdr_world_locked_1=1", "rdr_lvl_locked_26=1" }.Concat(stars).ToArray());
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_26 playLevel", "wait 3", "enter Player Star");
+		play.Run("tap WorldCard_1", "tap LevelCard_26", "wait 3", "enter Player Star");
 		Assert.DoesNotContain("UnlockPopup", play.Run("enter Player Finish", "wait 8"));
 		Assert.True(play.Find<worldInfo>("WorldCard_2").locked);
-		play.Run("tap GameController restartGame", "wait 3", "enter Player Star", "enter Player Stars/Star_2", "enter Player Stars/Star_3", "enter Player Finish");
+		play.Run("tap Restart", "wait 3", "enter Player Star", "enter Player Stars/Star_2", "enter Player Stars/Star_3", "enter Player Finish");
 		Assert.Contains("UI/Popups/UnlockPopup/Title: YOU HAVE UNLOCKED A NEW WORLD!", play.Run("wait 8"));
 		Assert.Equal(1, PlayerPrefs.GetInt("rdr_world_locked_2"));
 	}

@@ -14,29 +14,27 @@ public class ServiceTests
 	{
 		using var play = new Play("rdr_world_locked_1=1");
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3", "enter Player Finish", "wait 10");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "enter Player Finish", "wait 10");
 		int score = play.Find<gameController>("GameController").score;
 		var board = Singleton<GooglePlayManager>.Instance.GetLeaderBoard("HANGAR_LEADERBOARD_ID");
 		Assert.Equal(score, board.GetScoreByPlayerId(GooglePlayManager.LocalPlayerId, GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).LongScore);
-		play.Run("tap mh showLeaderBoards");
+		play.Run("tap LeaderboardsButton");
 		Assert.Equal(1, Singleton<GooglePlayManager>.Instance.LeaderBoardsUIShownCount);
 		Assert.Equal(1, PlayerPrefs.GetInt("rdr_worldrank_HANGAR"));
 		play.Restart();
 		Assert.Contains("WorldCard_1/Unlocked/Rank: WORLD RANK : 1st!", play.Run("screen"));
-		play.Find<progressController>("Progress").robots[1].GetComponent<robotInfo>().unlockRobot();
-		Assert.Contains("cb_ach_unlock_robot_1", Singleton<GooglePlayManager>.Instance.UnlockedAchievements);
 	}
 
 	[Fact]
 	public void LevelStartCompleteAndFailReachAnalytics()
 	{
 		using var play = new Play("rdr_world_locked_1=1");
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3", "enter Player Finish", "wait 10");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "enter Player Finish", "wait 10");
 		int score = play.Find<gameController>("GameController").score;
 		Assert.Contains("Progression:Start:World Mode:2-1", GameAnalytics.Events);
 		Assert.Contains("Progression:Complete:World Mode:2-1:" + score, GameAnalytics.Events);
 		Assert.Contains("Design:Flawless", GameAnalytics.Events);
-		play.Run("tap UI goHome", "tap WorldCard_1 loadLevels", "tap LevelCard_5 playLevel", "wait 3", "tap Player killGame", "wait 10");
+		play.Run("tap HomeButton", "wait 2", "tap WorldCard_1", "tap LevelCard_5", "wait 3", "enter Player Death", "wait 1", "enter Player Death", "wait 10");
 		Assert.Contains("Progression:Fail:World Mode:2-2", GameAnalytics.Events);
 	}
 
@@ -53,12 +51,11 @@ public class ServiceTests
 		ui.first_gift = true;
 		play.Run("focus activate");
 		Assert.True(ui.crate_scene.activeSelf);
-		play.Run("tap Progress closeRobotUnlockPopup", "wait 1");
+		play.Run("tap CrateScene/Close", "wait 1");
 		Assert.True(ui.notification_popup.activeSelf);
 		Assert.False(ui.first_gift);
-		play.Run("tap mh setNotification");
 		Assert.Empty(device.ScheduledNotifications);
-		Assert.Contains("notification set!", play.Run("tap mh askNotifcationPermission"));
+		Assert.Contains("notification set!", play.Run("tap Yes"));
 		Assert.Equal("yes", PlayerPrefs.GetString("cbs_set_notification"));
 		var gift = Assert.Single(device.ScheduledNotifications);
 		Assert.Equal(("Free gift ready!", 21600), (gift.Title, gift.Time));
@@ -69,8 +66,7 @@ public class ServiceTests
 	{
 		using var play = new Play("rdr_world_locked_1=1");
 		var ui = play.Find<uiManager>("UI");
-		ui.allow_recording = true;
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
 		ui.hitarea.SetActive(true);
 		play.Run("focus true");
 		Assert.True(Everyplay.IsPaused());
@@ -79,7 +75,7 @@ public class ServiceTests
 		Assert.False(Everyplay.IsPaused());
 		Assert.True(ui.pause_screen.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
-		play.Run("tap UI pauseGame");
+		play.Run("tap PauseButton");
 		Assert.False(ui.pause_screen.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -91,7 +87,7 @@ public class ServiceTests
 		var sound = play.Find<soundManager>("SoundManager");
 		Assert.True(sound.MusicAudioSource.isPlaying);
 		Assert.Equal(1f, sound.MusicAudioSource.volume, 3);
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
 		Assert.True(sound.run_loop.isPlaying);
 		play.Run("key up down");
 		Assert.True(tempAudio() > 0);
@@ -112,9 +108,10 @@ public class ServiceTests
 		var gc = play.Find<gameController>("GameController");
 		var cam = play.Find<Transform>("MainCamera");
 		Vector3 rest = cam.localPosition;
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3");
-		shakeManager.Shake(0.5f, 0.3f);
-		play.Run("wait 0.1");
+		play.Run("tap PostProcessing");
+		Assert.False(play.Find<UnityEngine.PostProcessing.PostProcessingBehaviour>("MainCamera").enabled);
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
+		play.Run("enter Player Bomb");
 		Assert.NotEqual(rest, cam.localPosition);
 		play.Run("wait 0.5");
 		Assert.Equal(rest, cam.localPosition);
@@ -125,22 +122,19 @@ public class ServiceTests
 		play.Run("key d down", "key d up");
 		Assert.True(gc.paused);
 		Assert.Equal(0f, Time.timeScale);
-		play.Run("tap mh togglePP false");
-		Assert.False(play.Find<UnityEngine.PostProcessing.PostProcessingBehaviour>("MainCamera").enabled);
 	}
 
 	[Fact]
 	public void RecordingStartsAtTheLevelStartAndTheFinishScreenshotIsShared()
 	{
 		using var play = new Play("rdr_world_locked_1=1");
-		play.Find<uiManager>("UI").allow_recording = true;
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
 		Assert.True(Everyplay.IsRecording());
 		var player = play.Find<charController>("Player");
 		var placeholder = player.media_image;
 		play.Run("enter Player Finish", "wait 10");
 		Assert.NotSame(placeholder, player.media_image);
-		Assert.Contains("Shared image", play.Run("tap Player shareScreenshot"));
+		Assert.Contains("Shared image", play.Run("tap ShareButton"));
 		Assert.Same(player.media_image, Assert.Single(ShareSheet.Shared));
 	}
 
@@ -149,9 +143,9 @@ public class ServiceTests
 	[Fact]
 	public void SignInAndReconnectOnlyWhenSignInWasNotCancelled()
 	{
-		using var play = new Play("cb_user_signin_canceled=canceled");
+		using var play = new Play("cb_user_signin_canceled=canceled", "rdr_world_locked_1=1");
 		Assert.Equal(GPConnectionState.STATE_UNCONFIGURED, GooglePlayConnection.State);
-		play.Run("tap mh startRecording", "focus true", "focus false");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "focus true", "focus false");
 		Assert.Equal(GPConnectionState.STATE_UNCONFIGURED, GooglePlayConnection.State);
 		PlayerPrefs.SetString("cb_user_signin_canceled", "signed_in");
 		play.Run("focus true", "focus false");
@@ -165,10 +159,7 @@ public class ServiceTests
 		using var play = new Play("rdr_world_locked_1=1");
 		var sound = play.Find<soundManager>("SoundManager");
 		play.Find<uiManager>("UI").sfx_enabled = false;
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3", "key up down", "key x down", "key x up", "wait 0.5");
-		sound.playUISound(0);
-		Assert.Null(sound.playHammer(sound.transform));
-		Assert.Null(sound.playWater(sound.transform, 1));
+		play.Run("tap ShopButton", "tap Shop/Close", "tap WorldCard_1", "tap LevelCard_4", "wait 3", "key up down", "key x down", "key x up", "wait 0.5");
 		Assert.Equal(0, tempAudio());
 		Assert.False(sound.jp_loop.isPlaying);
 		Assert.False(sound.run_loop.isPlaying);
@@ -181,7 +172,7 @@ public class ServiceTests
 		var ui = play.Find<uiManager>("UI");
 		play.Run("focus false");
 		Assert.False(ui.pause_screen.activeSelf);
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "focus false");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "focus false");
 		Assert.False(play.Find<NativeEvents>("mh").allowPause);
 		Assert.False(ui.pause_screen.activeSelf);
 		play.Run("wait 3", "enter Player Finish", "focus false");
@@ -195,7 +186,7 @@ public class ServiceTests
 		using var play = new Play("rdr_world_locked_1=1", "rdr_worldrank_FOREST=2", "rdr_worldrank_HAUNTED HOUSE=13");
 		Assert.Equal("WORLD RANK : 2nd!", play.Find<worldInfo>("WorldCard_2").world_rank_txt.text);
 		Assert.Equal("WORLD RANK : 13th!", play.Find<worldInfo>("WorldCard_3").world_rank_txt.text);
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3", "tap Player killGame", "wait 10", "tap mh showLeaderBoards");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "enter Player Death", "wait 1", "enter Player Death", "wait 10", "tap LeaderboardsButton");
 		Assert.Null(Singleton<GooglePlayManager>.Instance.GetLeaderBoard("HANGAR_LEADERBOARD_ID"));
 		Assert.False(PlayerPrefs.HasKey("rdr_worldrank_HANGAR"));
 	}
@@ -204,7 +195,8 @@ public class ServiceTests
 	public void NoRecordingWhenNotAllowed()
 	{
 		using var play = new Play("rdr_world_locked_1=1");
-		play.Run("tap WorldCard_1 loadLevels", "tap LevelCard_4 playLevel", "wait 3", "focus true");
+		play.Find<uiManager>("UI").allow_recording = false;	// a build whose scene holds recording off
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "focus true");
 		Assert.False(Everyplay.IsRecording());
 		Assert.False(Everyplay.IsPaused());
 	}

@@ -6,14 +6,14 @@ public class StartTests
 	[Fact]
 	public void LaunchShowsHomeAndRestoresSavedProgress()
 	{
-		using var play = new Play();
+		using var play = new Play("TOY-42_upgrades=0_0_0_0_True_0_1_1_1_1_1_1");
 		Assert.Contains("UI/Home/Coins: 0", play.Run("screen"));
-		play.Find<progressController>("Progress").coins = 120;
-		play.Find<progressController>("Progress").saveProgress();
-		play.Run("tap Progress changeRobot next", "tap Progress selectRobot");
+		// coins from the coin shop's ad (not enough coins for an upgrade), then the second robot selected
+		play.Run("tap WorkshopButton", "wait 1", "tap WeaponUpgrade", "tap UpgradeButton", "tap WatchAd", "wait 2");
+		play.Run("tap WorkshopButton", "wait 1", "tap NextRobot", "wait 1", "tap SelectButton");
 		play.Restart();
 		string screen = play.Run("screen");
-		Assert.Contains("UI/Home/Coins: 120", screen);
+		Assert.Contains("UI/Home/Coins: 250", screen);
 		Assert.Equal(1, play.Find<progressController>("Progress").currentRobot);
 	}
 
@@ -21,8 +21,8 @@ public class StartTests
 	public void LockedWorldShowsStarsStillNeededAndUnlockedWorldOpensItsLevels()
 	{
 		using var play = new Play();
-		Assert.Contains("COLLECT <color=\"#FF9E24FF\">9</color> MORE STARS", play.Run("tap WorldCard_1 loadLevels"));
-		string levels = play.Run("tap WorldCard_0 loadLevels");
+		Assert.Contains("COLLECT <color=\"#FF9E24FF\">9</color> MORE STARS", play.Run("tap WorldCard_1"));
+		string levels = play.Run("tap WorldCard_0");
 		Assert.Contains("LevelCard_0/Title: TUTORIAL 1", levels);
 		Assert.Equal(0, play.Find<gameController>("GameController").currentWorld);
 		Assert.Equal("lb_tut", play.Find<Leaderboards>("mh").current_leaderboard);
@@ -32,9 +32,9 @@ public class StartTests
 	public void LockedLevelShowsErrorAndUnlockedLevelStartsRunning()
 	{
 		using var play = new Play("rdr_world_locked_1=1");
-		play.Run("tap WorldCard_1 loadLevels");
-		Assert.Contains("COMPLETE THE PREVIOUS LEVEL", play.Run("tap LevelCard_5 playLevel"));
-		play.Run("tap LevelCard_4 playLevel", "wait 3");
+		play.Run("tap WorldCard_1");
+		Assert.Contains("COMPLETE THE PREVIOUS LEVEL", play.Run("tap LevelCard_5"));
+		play.Run("tap LevelCard_4", "wait 3");
 		var player = play.Find<charController>("Player");
 		Assert.True(player.gameActive);
 		var level = play.Find<levelController>("Level_4");

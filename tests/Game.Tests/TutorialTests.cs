@@ -7,7 +7,7 @@ public class TutorialTests
 	static Play tutorialWorld()
 	{
 		var play = new Play("rdr_lvl_locked_1=1", "rdr_lvl_locked_2=1", "rdr_lvl_locked_3=1");
-		play.Run("tap WorldCard_0 loadLevels");
+		play.Run("tap WorldCard_0");
 		return play;
 	}
 
@@ -15,13 +15,13 @@ public class TutorialTests
 	public void TutorialStepRunsFromTitleToNextStep()
 	{
 		using var play = tutorialWorld();
-		Assert.Contains("TutText/Step: THE NEXT STEPS WILL TEACH YOU HOW TO USE", play.Run("tap LevelCard_0 playLevel"));
+		Assert.Contains("TutText/Step: THE NEXT STEPS WILL TEACH YOU HOW TO USE", play.Run("tap LevelCard_0"));
 		var ui = gameController.ggc.ui;
 		var player = play.Find<charController>("Player");
 		play.Run("wait 3");
 		Assert.True(ui.startBtnObject.activeSelf);
 		Assert.False(player.gameActive);
-		play.Run("tap Tutorial startTutStep", "wait 1");
+		play.Run("tap StartButton", "wait 1");
 		Assert.True(player.gameActive);
 		play.Run("enter Player TutTarget_1", "enter Player TutTarget_2");
 		var tut = play.Find<tutController>("Tutorial");
@@ -30,27 +30,24 @@ public class TutorialTests
 		play.Run("enter Player tutFinish", "wait 1");
 		Assert.True(ui.stepContainers[6].activeSelf);
 		Assert.False(player.gameActive);
-		Assert.Contains("YOU WILL RECEIVE BONUS POINTS", play.Run("tap Tutorial nextStep", "wait 1"));
+		Assert.Contains("YOU WILL RECEIVE BONUS POINTS", play.Run("tap NextStep", "wait 1"));
 		Assert.Equal(2, tut.currentStep);
 		Assert.True(tut.step2_container.activeSelf);
 		Assert.False(tut.step1_container.activeSelf);
 	}
 
 	[Fact]
-	public void ResetStepRepeatsTheStepAndNextStepFromStepThreeCompletes()
+	public void RetryRepeatsTheStep()
 	{
 		using var play = tutorialWorld();
-		play.Run("tap LevelCard_0 playLevel", "wait 3", "tap Tutorial nextStep", "wait 1", "tap Tutorial startTutStep", "wait 1", "enter Player TutTarget_1");
+		play.Run("tap LevelCard_0", "wait 3", "tap StartButton", "wait 1", "enter Player TutTarget_1", "enter Player tutFinish", "wait 1");
 		var tut = play.Find<tutController>("Tutorial");
 		var player = play.Find<charController>("Player");
 		Assert.True(player.transform.position.z > 3);
-		play.Run("tap Tutorial resetStep", "wait 1");
-		Assert.Equal(2, tut.currentStep);
+		play.Run("tap RetryStep", "wait 1");
+		Assert.Equal(1, tut.currentStep);
 		Assert.Equal(0, tut.targetsHit);
 		Assert.Equal(0, player.transform.position.z);
-		play.Run("tap Tutorial nextStep", "wait 1");
-		Assert.Equal(3, tut.currentStep);
-		Assert.Contains("UI/GameOver/State: COMPLETED!", play.Run("tap Tutorial nextStep", "wait 1.5"));
 	}
 
 	[Fact]
@@ -58,7 +55,7 @@ public class TutorialTests
 	{
 		using (var play = tutorialWorld())
 		{
-			play.Run("tap LevelCard_0 playLevel", "wait 3", "tap Tutorial startTutStep", "wait 1");
+			play.Run("tap LevelCard_0", "wait 3", "tap StartButton", "wait 1");
 			var player = play.Find<charController>("Player");
 			play.Run("collide Player LaserPaal_1", "collide Player LaserPaal_1", "wait 0.1");
 			Assert.True(player.energy > 0);
@@ -67,7 +64,7 @@ public class TutorialTests
 		}
 		using (var play = tutorialWorld())
 		{
-			play.Run("tap LevelCard_1 playLevel", "wait 3", "tap Tutorial startTutStep", "wait 1");
+			play.Run("tap LevelCard_1", "wait 3", "tap StartButton", "wait 1");
 			Assert.Contains("UI/GameOver/State: FAILED!", play.Run("collide Player LaserPaal_1", "collide Player LaserPaal_1", "wait 1.5"));
 		}
 	}
@@ -76,7 +73,7 @@ public class TutorialTests
 	public void TutHelpShowsTheHintForThePlayerOnlyAndHidesItAfterLeaving()
 	{
 		using var play = tutorialWorld();
-		play.Run("tap LevelCard_0 playLevel", "wait 3", "tap Tutorial startTutStep");
+		play.Run("tap LevelCard_0", "wait 3", "tap StartButton");
 		var help = gameController.ggc.ui.tut_help;
 		play.Run("enter TutTarget_1 HelpTrigger");
 		Assert.False(help.activeSelf);
@@ -93,7 +90,9 @@ public class TutorialTests
 	{
 		using (var play = tutorialWorld())
 		{
-			play.Run("tap LevelCard_0 playLevel", "wait 3", "tap Tutorial nextStep", "wait 1", "tap Tutorial nextStep", "wait 1", "tap Tutorial startTutStep", "wait 1");
+			play.Run("tap LevelCard_0", "wait 3");
+			for (int step = 1; step <= 2; step++) play.Run("tap StartButton", "wait 1", "enter Player tutFinish", "wait 1", "tap NextStep", "wait 1");
+			play.Run("tap StartButton", "wait 1");
 			string tally = play.Run("enter Player tutFinish", "wait 9");
 			Assert.Contains("Time Bonus!", tally);
 			Assert.Contains("UI/GameOver/State: COMPLETED!", tally);
@@ -101,7 +100,7 @@ public class TutorialTests
 		}
 		using (var play = tutorialWorld())
 		{
-			play.Run("tap LevelCard_1 playLevel", "wait 3", "tap Tutorial startTutStep", "wait 1");
+			play.Run("tap LevelCard_1", "wait 3", "tap StartButton", "wait 1");
 			Assert.Contains("% Energy left", play.Run("enter Player tutFinish", "wait 1"));
 			Assert.True(gameController.ggc.levelCompleted);
 		}

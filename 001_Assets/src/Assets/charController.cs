@@ -839,7 +839,7 @@ else if(tag == "exitSector") other.gameObject.GetComponent<levelExit>().pasSecto
 
 else if(tag == "tutTarget"){
 other.gameObject.SetActive(false);
-tut.hitTutTarget();
+levelContainer.wlc.tut.hitTutTarget();
 gc.increaseScore(25, other.gameObject.transform, "score");}
 
 //Lighting changes

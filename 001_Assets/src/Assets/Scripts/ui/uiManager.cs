@@ -163,6 +163,7 @@ public class uiManager : MonoBehaviour {
 
 		gameover_state_txt.text = state;
 		gameover_score_txt.text = score.ToString("n0");
+		showGameOverRewards();
 
 		int[] won = new int[] { star1, star2, star3 };
 		for (int i = 0; i < gameover_stars.Length; i++)
@@ -208,10 +209,18 @@ public class uiManager : MonoBehaviour {
 		else
 			gameover_state_txt.text = "YOU RAN " + (ran / 1000).ToString("F2") + "km!";
 		gameover_score_txt.text = score.ToString("n0");
+		showGameOverRewards();
 		for (int i = 0; i < gameover_stars.Length; i++)
 			gameover_stars[i].SetActive(false);
 
 		gc.mh.SendMessage("completeLevel", score);
+	}
+
+	// the game over's current mission (while missions last) and, when the run collected coins, the double coins button
+	void showGameOverRewards() {
+		if (gc.pg.missions_active)
+			gc.pg.setGoMission();
+		gc.pg.coins_double_btn.SetActive(gc.gameCoins > 0);
 	}
 
 	public void checkUnlocks() {
@@ -255,6 +264,18 @@ public class uiManager : MonoBehaviour {
 
 	public void showEnergyPopup() {
 		energy_popup.SetActive(true);
+	}
+
+	// the energy popup's continue: back to the safe zone, and in a boss level the boss fights on
+	public void continueGame() {
+		energy_popup.SetActive(false);
+		gc.char_obj.resetToSafeZone();
+		gc.char_obj.resumeGame();
+		if (gc.gameType != "endless") {
+			if (gc.currentLevel == 28) StartCoroutine(boss1.resumeBoss());
+			else if (gc.currentLevel == 53) StartCoroutine(boss2.resumeBoss());
+			else if (gc.currentLevel == 78) StartCoroutine(boss3.resumeBoss());
+		}
 	}
 
 	public void showTutHelp() {
