@@ -382,8 +382,9 @@ public static class MainScene
 		pg.unlocked_ui = Panel("Unlocked", shop, false);
 		pg.locked_ui = Panel("Locked", shop, false);
 		pg.robot_upgrades_label = Label("Upgrades", pg.unlocked_ui);
-		pg.upgrade_alerts = new[] { "Weapon", "Jetpack", "Armor", "Energy" }.Select(n => Panel("Alert" + n, pg.unlocked_ui, false)).ToArray();
-		foreach (var n in new[] { "Weapon", "Jetpack", "Armor", "Energy" }) SceneButton.Make(n + "Upgrade", pg.unlocked_ui, () => pg.showUpgrade(n.ToLower()));
+		string[] abilities = { "Weapon", "Jetpack", "Armor", "Energy" };
+		pg.upgrade_alerts = abilities.Select(n => Panel("Alert" + n, pg.unlocked_ui, false)).ToArray();
+		foreach (var n in abilities) SceneButton.Make(n + "Upgrade", pg.unlocked_ui, () => pg.showUpgrade(n.ToLower()));
 		Image bar(string n) => Add<Image>(Panel(n, pg.unlocked_ui));
 		pg.speed_sprite = bar("SpeedBar"); pg.damage_sprite = bar("DamageBar"); pg.damage_sprite_upg = bar("DamageUpgBar");
 		pg.armor_sprite = bar("ArmorBar"); pg.armor_sprite_upg = bar("ArmorUpgBar");
