@@ -1,6 +1,6 @@
 // The scene deathrun_endless_levels, built in code as its scene file would hold it: the endless
 // controller with its start platforms and the sector trigger, and the three sector sets (hangar, forest,
-// haunted house), each with its sectors (a sectorController, an "exitSector" trigger, a coin and an energy
+// haunted house), each with its sectors (a sectorController, a floor, an "exitSector" trigger, a coin and an energy
 // pickup), backgrounds, special backgrounds and floors (vloeren).
 using System.Linq;
 using UnityEngine;
@@ -72,6 +72,7 @@ public static class EndlessScene
 		sc.vloerType = i == 10 ? "water_klein" : i == 20 ? "water" : i == 30 ? "gat_muur" : i % 3 == 2 ? holes[i / 3 % 4] : "default";
 		if (sc.vloerType != "default")
 			Thing(sc.vloerType.StartsWith("water") ? "Water" : "Pit", sc.vloerType.StartsWith("water") ? "water" : "death", go.transform, 0);
+		Thing("Floor", "ground", go.transform, 0, false);
 		var exit = Thing<levelExit>("ExitSector", "exitSector", go.transform, 25);
 		exit.title_transform = Obj("Title", exit.gameObject, 0).transform;
 		exit.elc = elc;

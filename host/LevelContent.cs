@@ -228,6 +228,7 @@ public static class LevelContent
 		kp.trigger = kp.GetComponent<Collider>();
 		kp.kpAnim = kp.gameObject.AddComponent<Animation>();
 		Thing<kpCollider>("KatapultTrigger", "katapult", kp.transform, -12).parent = kp;
+		Thing("Stone", "enemy_projectile", kp.transform, 0, false);	// the shot its "shoot" animation throws
 	}
 
 	/// <summary>The temple cannon, started and stopped by two switches; its kogel breaks on the rolling stone.</summary>
@@ -250,7 +251,9 @@ public static class LevelContent
 		var rol = Thing<steenRol>("SteenRol", "steenRol", hazards, 40);
 		rol.anim = rol.gameObject.AddComponent<Animation>();
 		Thing("rol", "death", rol.transform, 8, false);
-		Thing<boomVal>("FallingTree", "vallende_boom", hazards, 34).gameObject.AddComponent<Animation>();
+		var tree = Thing<boomVal>("FallingTree", "vallende_boom", hazards, 34);
+		tree.gameObject.AddComponent<Animation>();
+		Thing("Trunk", "enemy", tree.transform, 6, false);	// the fall brings it down on the robot
 	}
 
 	/// <summary>The switch doors (door, spikes, kooi, plank) and the tnt: three switches each, one of them right.</summary>
@@ -285,7 +288,7 @@ public static class LevelContent
 			si.door = si.rotator = root.AddComponent<Animation>();
 			si.rb = root.AddComponent<Rigidbody>();
 			si.pickup_obj = Obj("Prize", root).transform;
-			si.spikes = new[] { "Spike", "Spike_2" }.Select(n => Obj(n, root).AddComponent<Animation>()).ToArray();
+			si.spikes = new[] { "Spike", "Spike_2" }.Select(n => Thing(n, "enemy", root.transform, 0, false).AddComponent<Animation>()).ToArray();
 			si.spikes_pos = si.spikes.Select(a => a.transform).ToArray();
 			si.smoke = pair(root.transform, "Smoke", "Smoke_2").Select(g => g.AddComponent<ParticleSystem>()).ToArray();
 			si.switches = renderers;

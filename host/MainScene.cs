@@ -29,6 +29,7 @@ public static class MainScene
 		var uiObj = Obj("UI", (Transform)null);
 		var ui = Add<uiManager>(uiObj);
 		ui.allow_recording = true;
+		ui.first_gift = true;	// a new install has the welcome gift to open
 		var mh = Obj("mh", (Transform)null);
 		var helper = Add<mobileHelper>(mh);
 		Add<Leaderboards>(mh);
@@ -41,7 +42,8 @@ public static class MainScene
 		gc.camAnim = Add<Animator>(mover);
 		var camObj = Obj("MainCamera", mover);
 		camObj.tag = "MainCamera";
-		gc.cameras = new[] { Add<Camera>(camObj) };
+		gc.cameras = new[] { Add<Camera>(camObj), Add<Camera>(Obj("SideCamera", mover)) };
+		gc.cameras[1].enabled = false;
 		helper.pp = Add<PostProcessingBehaviour>(camObj);
 		cs.cameraObject = camObj.transform;
 		gc.cam_mover = mover.transform;
@@ -192,11 +194,13 @@ public static class MainScene
 		SceneButton.Make("WorkshopButton", home, pg.showRobotSelect);
 		SceneButton.Make("ShopButton", home, pg.showShop);
 		SceneButton.Make("MissionsButton", home, pg.createMissionUI);
-		SceneButton.Make("StatsButton", home, pg.showStatsRobot);
+		SceneButton.Make("StatsButton", home, pg.loadProgress, pg.showStatsRobot);
+		SceneButton.Make("FlyLevels", home, () => levelContainer.wlc.startFlyLevels());
 		bool pp = true;	// the post-processing switch, on at start
 		SceneButton.Make("PostProcessing", home, () => gc.mh.GetComponent<mobileHelper>().togglePP((pp = !pp).ToString()));
 
 		// world cards and level cards
+		SceneButton.Make("Back", levels, ui.goHome);
 		ui.worldContainers = new worldInfo[4];
 		ui.levelInfoContainers = new levelInfo[79];
 		for (int w = 0; w < 4; w++)
@@ -292,6 +296,7 @@ public static class MainScene
 		SceneButton.Make("NextStep", ui.stepContainers[6], () => levelContainer.wlc.tut.nextStep());
 		SceneButton.Make("RetryStep", ui.stepContainers[6], () => levelContainer.wlc.tut.resetStep());
 		SceneButton.Make("PauseButton", game, ui.pauseGame);
+		SceneButton.Make("CameraButton", game, gc.switchCamera);
 		// the in-game controls: the EventTrigger entries of the steer, jetpack, slide and shoot buttons and the drag area
 		SceneButton.Make("SteerLeft", game).On("down", e => player.moveLeft(true)).On("up", e => player.moveLeft(false));
 		SceneButton.Make("SteerRight", game).On("down", e => player.moveRight(true)).On("up", e => player.moveRight(false));
@@ -324,6 +329,7 @@ public static class MainScene
 		SceneButton.Make("GiveUp", ui.energy_popup, () => ui.energy_popup.SetActive(false), player.endGame);
 		ui.pause_screen = Panel("PauseScreen", popups, false);
 		gc.pausetips = Label("Tip", ui.pause_screen);
+		SceneButton.Make("Home", ui.pause_screen, ui.goHome);
 		ui.notification_popup = Panel("NotificationPopup", popups, false);
 		Label("Text", ui.notification_popup, "GET A NOTIFICATION WHEN YOUR NEXT FREE GIFT IS READY?");
 		SceneButton.Make("Yes", ui.notification_popup, gc.mh.GetComponent<Notifications>().askNotifcationPermission, () => ui.notification_popup.SetActive(false));
@@ -375,9 +381,9 @@ public static class MainScene
 
 		// workshop: texts and buttons, shown with the robot preview
 		var shop = Panel("RobotSelect", ui.char_preview_scene);
-		SceneButton.Make("NextRobot", shop, () => pg.changeRobot("next"));
-		SceneButton.Make("PrevRobot", shop, () => pg.changeRobot("prev"));
-		pg.rs_anim = shop.GetComponent<Animator>();
+		var view = shop.AddComponent<UpgradeView>();
+		view.browse = new[] { SceneButton.Make("NextRobot", shop, () => pg.changeRobot("next")).gameObject, SceneButton.Make("PrevRobot", shop, () => pg.changeRobot("prev")).gameObject };
+		pg.rs_anim = view.anim = shop.GetComponent<Animator>();
 		pg.robot_name_label = Label("Name", ui.char_preview_scene);
 		pg.unlocked_ui = Panel("Unlocked", shop, false);
 		pg.locked_ui = Panel("Locked", shop, false);
@@ -390,7 +396,7 @@ public static class MainScene
 		pg.armor_sprite = bar("ArmorBar"); pg.armor_sprite_upg = bar("ArmorUpgBar");
 		pg.damage_sprite_upg_size = (RectTransform)pg.damage_sprite_upg.transform;
 		pg.armor_sprite_upg_size = (RectTransform)pg.armor_sprite_upg.transform;
-		var upgrade = Panel("Upgrade", shop);
+		var upgrade = view.upgrade = Panel("Upgrade", shop, false);
 		pg.upgrade_name_label = Label("UpgradeName", upgrade);
 		pg.upgrade_description_label = Label("UpgradeDescription", upgrade);
 		pg.upgrade_price_label = Label("UpgradePrice", upgrade);
@@ -411,5 +417,21 @@ public static class MainScene
 		var lines = File.ReadAllLines(file).Where(l => l.Trim() != "" && !l.StartsWith("#")).Select(l => l.Split('|')).ToArray();
 		pg.mission_progress = lines.Select(l => int.Parse(l[0])).ToArray();
 		pg.mission_labels = lines.Select(l => l[1]).ToArray();
+	}
+}
+
+/// <summary>The workshop's animation (rs_anim) as the player shows it: "showUpgrade" brings the upgrade panel in
+/// over the robot browsing buttons; "hideUpgrade" (or "default") takes it out and brings them back.</summary>
+public class UpgradeView : MonoBehaviour
+{
+	public Animator anim;
+	public GameObject upgrade;
+	public GameObject[] browse;
+
+	void Update()
+	{
+		bool open = anim.state == "showUpgrade";
+		upgrade.SetActive(open);
+		foreach (var b in browse) b.SetActive(!open);
 	}
 }

@@ -34,6 +34,7 @@ public static class WorldScene
 		info.camSpeed = 2;
 		info.time_limit = 30;
 		info.endTarget = Obj("EndTarget", go, info.finish_pos + 10).transform;
+		Thing("Floor", "ground", go.transform, 0, false);
 		LevelContent.Build(id, info);
 		return go;
 	}

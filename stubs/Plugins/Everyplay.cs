@@ -1,4 +1,4 @@
-// Stand-in for the Everyplay SDK: only the screen-recording state (no video is made).
+// Stand-in for the Everyplay SDK: only the screen-recording state, each change logged (no video is made).
 public static class Everyplay
 {
 	private static bool recording;
@@ -8,6 +8,7 @@ public static class Everyplay
 	{
 		recording = true;
 		paused = false;
+		UnityEngine.Debug.Log("Everyplay recording started");
 	}
 
 	// True from StartRecording on, also while paused.
@@ -18,10 +19,12 @@ public static class Everyplay
 	public static void PauseRecording()
 	{
 		if (recording) paused = true;
+		UnityEngine.Debug.Log("Everyplay recording paused");
 	}
 
 	public static void ResumeRecording()
 	{
 		paused = false;
+		UnityEngine.Debug.Log("Everyplay recording resumed");
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Stan's Assets Android Native: Google Play Games services (sign-in, leaderboards,
 // achievements). A local service: Connect signs in one local player; scores and unlocked
-// achievements are kept in memory.
+// achievements are kept in memory, and each submit, unlock and leaderboards screen is logged.
 using System;
 using System.Collections.Generic;
 using SA.Common.Pattern;
@@ -166,6 +166,7 @@ public class GooglePlayManager
 			boards[leaderboardId] = board;
 		}
 		board.Keep(LocalPlayerId, score);
+		UnityEngine.Debug.Log("GooglePlay score " + score + " submitted to " + leaderboardId);
 	}
 
 	// Answers through ActionLeaderboardsLoaded with the boards that hold a score.
@@ -191,11 +192,13 @@ public class GooglePlayManager
 	public void ShowLeaderBoardsUI()
 	{
 		LeaderBoardsUIShownCount++;
+		UnityEngine.Debug.Log("GooglePlay leaderboards shown");
 	}
 
 	// Keeps the id of the unlocked achievement (once).
 	public void UnlockAchievementById(string id)
 	{
 		if (!UnlockedAchievements.Contains(id)) UnlockedAchievements.Add(id);
+		UnityEngine.Debug.Log("GooglePlay achievement unlocked: " + id);
 	}
 }

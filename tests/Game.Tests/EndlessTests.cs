@@ -6,7 +6,7 @@ using Xunit;
 // J12: endless mode.
 public class EndlessTests
 {
-	const string HangarUnlocked = "rdr_world_locked_1=1", ForestUnlocked = "rdr_world_locked_2=1", EndlessUnlocked = "rr_eco_mis_pg=0_0_0_0_0_0_0_0_0_0_0_1_0";
+	internal const string HangarUnlocked = "rdr_world_locked_1=1", ForestUnlocked = "rdr_world_locked_2=1", EndlessUnlocked = "rr_eco_mis_pg=0_0_0_0_0_0_0_0_0_0_0_1_0";
 
 	static int[] active(Play play, string set) { var el = play.Find<elController>(set); return Enumerable.Range(0, el.sectors.Length).Where(i => el.sectors[i].activeSelf).ToArray(); }
 
@@ -55,6 +55,22 @@ public class EndlessTests
 	}
 
 	[Fact]
+	public void EndlessUnlocksAfterTheHangarPopupAndStartsOnlyUnlockedWorlds()
+	{
+		// nine tutorial stars: the next game over unlocks the hangar, and closing its popup endless mode
+		using var play = new Play("rdr_lvl_locked_1=1", "rdr_lvl_stars_0=3", "rdr_lvl_stars_2=3", "rdr_lvl_stars_3=3");
+		play.Run("tap WorldCard_0", "tap LevelCard_1", "wait 3", "tap StartButton", "wait 1", "enter Player tutFinish");
+		Assert.Contains("UnlockPopup/Title: YOU HAVE UNLOCKED A NEW WORLD!", play.Run("wait 9"));
+		Assert.Contains("error: Endless_1 is not showing", play.Run("tap Endless_1"));
+		Assert.Contains("UnlockPopup/Title: YOU HAVE UNLOCKED A NEW GAME MODE!", play.Run("tap UnlockPopup/Close", "wait 1"));
+		Assert.EndsWith("_1_0", PlayerPrefs.GetString("rr_eco_mis_pg"));
+		play.Run("tap UnlockPopup/Close", "wait 1", "tap HomeButton", "wait 2");
+		Assert.Contains("YOU HAVEN'T UNLOCKED THIS WORLD YET.", play.Run("tap Endless_2"));
+		Assert.Equal("home", play.Find<uiManager>("UI").currentMenu);
+		Assert.Contains("LOADING ENDLESS MODE...", play.Run("tap Endless_1"));
+	}
+
+	[Fact]
 	public void SectorBonusGrowsWithTheSectorsPassedButHasAFiveSecondCooldown()
 	{
 		using var play = new Play(HangarUnlocked, EndlessUnlocked);
@@ -80,18 +96,17 @@ public class EndlessTests
 		Assert.Empty(active(play, "HauntedLevels"));
 		Assert.Equal("lb_endless", play.Find<Leaderboards>("mh").current_leaderboard);
 
-		play.Run("enter Player " + pit(play, "HangarLevels"), "wait 6", "tap HomeButton", "wait 2", "tap Endless_3", "wait 2");
+		play.Run("enter Player " + pit(play, "HangarLevels"), "wait 6", "tap HomeButton", "wait 2", "tap Endless_2", "wait 2");
 		Assert.Empty(active(play, "HangarLevels"));
-		Assert.Empty(active(play, "ForestLevels"));
-		Assert.Equal(3, active(play, "HauntedLevels").Length);
+		Assert.Equal(3, active(play, "ForestLevels").Length);
 		for (int i = 0; i < 8; i++) play.Run("key space down", "key space up");
-		var haunted = play.Find<elController>("HauntedLevels");
+		var forest = play.Find<elController>("ForestLevels");
 		float last = play.Find<endlessController>("EndlessLevels").spawnPoint - 50;
-		Assert.Equal(new[] { last - 150, last - 100, last - 50, last }, active(play, "HauntedLevels").Select(i => haunted.sectors[i].transform.position.z).OrderBy(z => z));
-		Assert.Equal(4, haunted.backgrounds.Count(b => b.activeSelf) + haunted.special_bg.Count(b => b.activeSelf));
-		Assert.True(GameHost.find("EndlessLevels/StartPlatform_2").activeSelf);
-		Assert.Equal("haunted_house", play.Find<gameController>("GameController").currentLight);
-		Assert.Equal("lb_endless_haunted_house", play.Find<Leaderboards>("mh").current_leaderboard);
+		Assert.Equal(new[] { last - 150, last - 100, last - 50, last }, active(play, "ForestLevels").Select(i => forest.sectors[i].transform.position.z).OrderBy(z => z));
+		Assert.Equal(4, forest.backgrounds.Count(b => b.activeSelf) + forest.special_bg.Count(b => b.activeSelf));
+		Assert.True(GameHost.find("EndlessLevels/StartPlatform_1").activeSelf);
+		Assert.Equal("forest", play.Find<gameController>("GameController").currentLight);
+		Assert.Equal("lb_endless_forest", play.Find<Leaderboards>("mh").current_leaderboard);
 	}
 
 	[Fact]

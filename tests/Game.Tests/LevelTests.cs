@@ -174,7 +174,7 @@ public class LevelTests
 	public void WorldUnlocksWithItsPopupWhenStarsReachItsNeed()
 	{
 		var stars = Enumerable.Range(4, 19).Select(i => "rdr_lvl_stars_" + i + "=3").ToArray(); // 57 of the 60 the forest needs
-		using var play = new Play(new[] { "rdr_world_locked_1=1", "rdr_lvl_locked_26=1" }.Concat(stars).ToArray());
+		using var play = new Play(new[] { "rdr_world_locked_1=1", "rdr_lvl_locked_26=1", EndlessTests.EndlessUnlocked }.Concat(stars).ToArray());
 		play.Run("tap WorldCard_1", "tap LevelCard_26", "wait 3", "enter Player Star");
 		Assert.DoesNotContain("UnlockPopup", play.Run("enter Player Finish", "wait 8"));
 		Assert.True(play.Find<worldInfo>("WorldCard_2").locked);
@@ -199,6 +199,24 @@ public class LevelTests
 		Assert.False(tnt.tnt.activeSelf);
 		Assert.True(tnt.container.activeSelf);
 		Assert.Contains("no contact", play.Run("enter Player DoorSwitch" + names[(door.correct_trigger + 1) % 3]));
+	}
+
+	[Fact]
+	public void KatapultShotHitsTheRobotAndTheGroundLandsAJetpackFlight()
+	{
+		using var play = start(2, 29);
+		var player = play.Find<charController>("Player");
+		float energy = player.energy;
+		play.Run("collide Player Stone");
+		Assert.True(player.energy < energy - 0.1f);
+		Assert.False(GameHost.find("Katapult").transform.Find("Stone").gameObject.activeSelf);
+		var run = play.Find<soundManager>("SoundManager").run_loop;
+		play.Run("wait 1", "key up down", "wait 0.5");
+		Assert.False(player.isGrounded);
+		Assert.False(run.isPlaying);
+		play.Run("key up up", "collide Player Floor", "wait 0.5");
+		Assert.True(player.isGrounded);
+		Assert.True(run.isPlaying);
 	}
 
 	[Fact]

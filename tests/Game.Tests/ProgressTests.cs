@@ -57,6 +57,18 @@ public class ProgressTests
 	}
 
 	[Fact]
+	public void OnlyTheShownRobotCanBeUpgraded()
+	{
+		using var play = new Play(progress(1000, 0, 0));
+		play.Run("tap WorkshopButton", "wait 1", "tap WeaponUpgrade");
+		Assert.Contains("error: NextRobot is not showing", play.Run("tap NextRobot"));
+		play.Run("tap WorkshopButton", "wait 1", "tap NextRobot", "wait 1");
+		Assert.Contains("error: UpgradeButton is not showing", play.Run("tap UpgradeButton"));
+		Assert.Equal(0, play.Find<robotInfo>("Robot_1").weapon_level);
+		Assert.Equal(1000, play.Find<progressController>("Progress").coins);
+	}
+
+	[Fact]
 	public void ShopPurchaseFailsUnlessPaidAndCoinsAreCountedUp()
 	{
 		using var play = new Play();
@@ -97,8 +109,7 @@ public class ProgressTests
 	public void StatsShowTheProgressAfterPlay()
 	{
 		using var play = new Play(world1, progress(0, 5, 0, 1500, 3600), "TOY-42_upgrades=0_0_0_0_True_100_1_1_1_1_1_1");
-		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "key x down", "wait 1", "key x up", "enter Player Finish", "wait 9");
-		play.Restart();
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "key x down", "wait 1", "key x up", "enter Player Finish", "wait 9", "tap HomeButton", "wait 2");
 		string stats = play.Run("screen", "tap StatsButton");
 		Assert.Contains("Stat_0: DISTANCE RUN: / <size=40><COLOR=\"#FFB41AFF\">1.51 KM", stats);
 		Assert.Contains("Stat_1: TIME PLAYED: / <size=40><COLOR=\"#FFB41AFF\">01:00:0", stats);
@@ -169,6 +180,17 @@ public class ProgressTests
 		Assert.DoesNotContain("Mission/Label", next);
 		Assert.DoesNotContain("Status/Label", next);
 		Assert.Equal(0, pg.currentProgress);
+	}
+
+	[Fact]
+	public void LevelFinishedAfterTheLastMissionSavesItsScoreAndUnlocksTheNext()
+	{
+		using var play = new Play(world1, progress(0, 100, 0));
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
+		string over = play.Run("enter Player Finish", "wait 9");
+		Assert.Contains("UI/GameOver/State: COMPLETED!", over);
+		Assert.True(PlayerPrefs.GetInt("rdr_lvl_score_4") > 0);
+		Assert.Equal(1, PlayerPrefs.GetInt("rdr_lvl_locked_5"));
 	}
 
 	[Fact]

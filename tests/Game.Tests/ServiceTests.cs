@@ -48,7 +48,6 @@ public class ServiceTests
 		Assert.Empty(device.ScheduledNotifications);
 
 		var ui = play.Find<uiManager>("UI");
-		ui.first_gift = true;
 		play.Run("focus activate");
 		Assert.True(ui.crate_scene.activeSelf);
 		play.Run("tap CrateScene/Close", "wait 1");

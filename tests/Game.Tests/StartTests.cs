@@ -29,6 +29,23 @@ public class StartTests
 	}
 
 	[Fact]
+	public void BackLeavesTheLevelListAndHomeFromThePauseScreenStopsTheRun()
+	{
+		using var play = new Play("rdr_world_locked_1=1");
+		var ui = play.Find<uiManager>("UI");
+		play.Run("tap WorldCard_1", "tap Back");
+		Assert.Equal("home", ui.currentMenu);
+		Assert.True(GameHost.find("WorldCard_1").activeInHierarchy);
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "tap PauseButton");
+		Assert.Equal(0, UnityEngine.Time.timeScale);
+		play.Run("tap Home", "wait 2");
+		Assert.Equal("home", ui.currentMenu);
+		Assert.Equal(1, UnityEngine.Time.timeScale);
+		Assert.False(play.Find<charController>("Player").gameActive);
+		Assert.False(ui.pause_screen.activeSelf);
+	}
+
+	[Fact]
 	public void LockedLevelShowsErrorAndUnlockedLevelStartsRunning()
 	{
 		using var play = new Play("rdr_world_locked_1=1");

@@ -123,6 +123,11 @@ public class uiManager : MonoBehaviour {
 	}
 
 	public void playEndless(int wid) {
+		// a locked world's sectors wait for the world: its card's error popup
+		if (wid > 0 && worldContainers[wid].locked) {
+			worldContainers[wid].loadLevels();
+			return;
+		}
 		game_paused = false;
 		pause_screen.SetActive(false);
 		energy_popup.SetActive(false);
@@ -218,7 +223,7 @@ public class uiManager : MonoBehaviour {
 
 	// the game over's current mission (while missions last) and, when the run collected coins, the double coins button
 	void showGameOverRewards() {
-		if (gc.pg.missions_active)
+		if (gc.pg.currentMission < gc.pg.mission_labels.Length && gc.pg.missions_active)
 			gc.pg.setGoMission();
 		gc.pg.coins_double_btn.SetActive(gc.gameCoins > 0);
 	}
@@ -231,6 +236,11 @@ public class uiManager : MonoBehaviour {
 				w.unlockWorld();
 				return;
 			}
+		}
+		// no world left to unlock: endless mode opens with the hangar, the first world whose sectors it runs
+		if (!endless_unlocked && !worldContainers[1].locked) {
+			endless_unlocked = true;
+			gc.pg.showGameModeUnlock(1);
 		}
 	}
 
