@@ -228,7 +228,9 @@ public static class LevelContent
 		kp.trigger = kp.GetComponent<Collider>();
 		kp.kpAnim = kp.gameObject.AddComponent<Animation>();
 		Thing<kpCollider>("KatapultTrigger", "katapult", kp.transform, -12).parent = kp;
-		Thing("Stone", "enemy_projectile", kp.transform, 0, false);	// the shot its "shoot" animation throws
+		var shot = kp.gameObject.AddComponent<KatapultShot>();
+		shot.anim = kp.kpAnim;
+		shot.stone = Thing("Stone", "enemy_projectile", kp.transform, 0, false);
 	}
 
 	/// <summary>The temple cannon, started and stopped by two switches; its kogel breaks on the rolling stone.</summary>
@@ -296,5 +298,19 @@ public static class LevelContent
 			si.triggers = triggers;
 			foreach (var c in colliders) c.controller = si;
 		}
+	}
+}
+
+/// <summary>The katapult's "shoot" animation as the player shows it: each shot throws the stone again.</summary>
+public class KatapultShot : MonoBehaviour
+{
+	public Animation anim;
+	public GameObject stone;
+	string last = "";
+
+	void Update()
+	{
+		if (anim.playing == "shoot" && last != "shoot") stone.SetActive(true);
+		last = anim.playing;
 	}
 }

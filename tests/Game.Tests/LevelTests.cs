@@ -217,6 +217,10 @@ public class LevelTests
 		play.Run("key up up", "collide Player Floor", "wait 0.5");
 		Assert.True(player.isGrounded);
 		Assert.True(run.isPlaying);
+		play.Run("tap PauseButton", "tap Home", "wait 2", "tap WorldCard_2", "tap LevelCard_29", "wait 3", "enter Player KatapultTrigger");
+		energy = player.energy;
+		play.Run("collide Player Stone");
+		Assert.True(player.energy < energy - 0.1f);
 	}
 
 	[Fact]
