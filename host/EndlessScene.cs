@@ -8,8 +8,8 @@ using static SceneKit;
 
 public static class EndlessScene
 {
-	// endlessController.spawnNextLevel picks Random.Range(0, skill_range) with skill_range up to 45 before it
-	// switches to sectors.Length: a set holds at least 45 sectors.
+	// endlessController.spawnNextLevel's skill range grows to 45 before it takes the whole set (elController keeps
+	// it within the set): a set of 45 sectors lets each range pick from as many sectors as it names.
 	const int Sectors = 45, Backgrounds = 6, SpecialBackgrounds = 9, Floors = 6, Queue = 5;
 	// floor types (elController.spawnVloer/spawnBackGround): every third sector has a hole, three have water or a
 	// hole in the wall (each once a set, so the special backgrounds they take never run out); the rest "default"

@@ -43,7 +43,7 @@ public class bossTarget : MonoBehaviour
 			if (health > 0)
 			{
 				var _1 = hitMat.material.color;
-				_1.a = max_health / health;
+				_1.a = 1 - health / max_health;
 				if (_1.a >= 1) _1.a = 1;
 				else if (_1.a <= 0) _1.a = 0;
 				hitMat.material.color = _1;

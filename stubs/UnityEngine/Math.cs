@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
 		public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
 		public static float Floor(float v) { return (float)Math.Floor(v); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
 	}
 
 	public struct Vector2

@@ -106,6 +106,44 @@ public class BossTests
 	}
 
 	[Fact]
+	public void FullPoolsAreTriedAgainOnALaterFrame()
+	{
+		using var play = start(1, 28);
+		play.Run("wait 3");
+		var boss = play.Find<hangarBoss>("HangarBoss");
+		// every phase 1 obstacle, laser pillar and crate already out, far ahead
+		foreach (var o in boss.obstacles.Take(10).Concat(boss.moveObstacles).Concat(boss.crate_pickups))
+		{
+			o.transform.position = new Vector3(0, 0, 1000);
+			o.SetActive(true);
+		}
+		Assert.DoesNotContain("Exception", play.Run("wait 1"));
+		boss.obstacles[3].SetActive(false);
+		play.Run("wait 1");
+		Assert.True(boss.obstacles[3].activeSelf);
+		foreach (var o in boss.obstacles) o.SetActive(false);
+		for (int t = 0; t < 60 && boss.currentStep != "moving"; t++) play.Run("wait 0.25");
+		Assert.DoesNotContain("Exception", play.Run("wait 2"));
+		Assert.True(boss.bossActive);
+	}
+
+	[Fact]
+	public void HauntedHouseBossContinuedInPhaseThreeResumesAtItsMoveBack()
+	{
+		using var play = start(3, 78);
+		play.Run("wait 3", "enter Player BackgroundTrigger_0");
+		var boss = play.Find<hhBoss>("HauntedBoss");
+		boss.health = 1050;
+		breakDoor(play, () => boss.health);
+		Assert.Equal(3, boss.boss_fase);
+		Assert.Contains("EnergyPopup/Text: OUT OF ENERGY!", play.Run("wait 40"));
+		play.Run("tap Continue", "wait 4");
+		Assert.True(boss.bossActive);
+		Assert.Equal(3, boss.fase_step);
+		Assert.Equal("moving", boss.currentStep);
+	}
+
+	[Fact]
 	public void ForestAndHauntedHouseBossesAreBeaten()
 	{
 		foreach (var (world, level) in new[] { (2, 53), (3, 78) })

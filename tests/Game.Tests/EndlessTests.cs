@@ -110,6 +110,32 @@ public class EndlessTests
 	}
 
 	[Fact]
+	public void EndlessRunAfterAWorldLevelAddsOnlyItsOwnCountsToTheTotals()
+	{
+		using var play = new Play(HangarUnlocked, EndlessUnlocked);
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
+		for (int i = 0; i < 3; i++) play.Run("wait 0.2", "tap ShootButton down", "tap ShootButton up", "collide Laser Crate");
+		play.Run("enter Player Finish", "wait 10", "tap HomeButton", "wait 2");
+		var pg = play.Find<progressController>("Progress");
+		Assert.Equal(1, pg.crates_destroyed);
+		play.Run("tap Endless_1", "wait 2");
+		play.Run("enter Player " + pit(play, "HangarLevels"), "wait 6");
+		Assert.Equal(1, pg.crates_destroyed);
+	}
+
+	[Fact]
+	public void SkillRangeBeyondASmallSetPicksWithinTheSet()
+	{
+		using var play = new Play(HangarUnlocked, EndlessUnlocked);
+		play.Run("tap Endless_1", "wait 2");
+		var hangar = play.Find<elController>("HangarLevels");
+		hangar.sectors = hangar.sectors.Take(12).ToArray();	// a set of twelve sectors
+		play.Find<endlessController>("EndlessLevels").sectors_passed = 20;	// skill range 25
+		for (int i = 0; i < 10; i++) Assert.DoesNotContain("Exception", play.Run("key space down", "key space up"));
+		Assert.Equal(4, active(play, "HangarLevels").Length);
+	}
+
+	[Fact]
 	public void DistanceMissionAndTierAchievementsCompleteAtTheirThresholds()
 	{
 		using var play = new Play(HangarUnlocked, "rr_eco_mis_pg=0_0_0_0_0_18_0_0_0_0_0_1_0");	// endless unlocked, mission 18: run 500 m

@@ -108,6 +108,36 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void HitTurretHoldsItsFireAndItsVolleysNeverOverlap()
+	{
+		using var play = start(1, 4);
+		var turret = play.Find<turretController>("Turret");
+		play.Run("enter Player TurretSwitch");
+		shot(play, "collide Laser TurretBody");
+		var shots = new System.Collections.Generic.List<float>();	// the times the turret fires, over seven seconds
+		for (int t = 0, last = turret.bullets_shot; t < 140; t++)
+		{
+			play.Run("wait 0.05");
+			if (turret.bullets_shot > last) shots.Add(Time.time);
+			last = turret.bullets_shot;
+		}
+		Assert.True(shots.Count >= 2);
+		Assert.All(shots.Zip(shots.Skip(1)), s => Assert.True(s.Second - s.First > 1.5f));
+	}
+
+	[Fact]
+	public void ArrowKeyReleaseStopsSteeringWhateverFrameItComesOn()
+	{
+		using var play = start(1, 4);
+		var player = play.Find<charController>("Player");
+		for (int i = 0; i < 6; i++)	// seven frames a round: the releases fall on each frame of the six-frame cycle, one of which has no physics step
+		{
+			play.Run("key right down", "wait 0.0833", "key right up");
+			Assert.False(player.touchRight);
+		}
+	}
+
+	[Fact]
 	public void J8_FinishShowsBonusesCompletedAndSavesProgress()
 	{
 		using var play = start(1, 4);

@@ -183,9 +183,12 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void LevelFinishedAfterTheLastMissionSavesItsScoreAndUnlocksTheNext()
+	public void AfterTheLastMissionTheListShowsAllDoneAndAFinishedLevelSavesAndUnlocks()
 	{
 		using var play = new Play(world1, progress(0, 100, 0));
+		string list = play.Run("tap MissionsButton");
+		Assert.DoesNotContain("Exception", list);
+		Assert.Contains("UI/MissionList/Count: 100 / 100", list);
 		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
 		string over = play.Run("enter Player Finish", "wait 9");
 		Assert.Contains("UI/GameOver/State: COMPLETED!", over);

@@ -12,7 +12,7 @@ public class ServiceTests
 	[Fact]
 	public void LevelScoreIsSubmittedAndItsRankShowsOnTheWorldCard()
 	{
-		using var play = new Play("rdr_world_locked_1=1");
+		using var play = new Play("rdr_world_locked_1=1", EndlessTests.EndlessUnlocked);
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
 		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "enter Player Finish", "wait 10");
 		int score = play.Find<gameController>("GameController").score;
@@ -23,6 +23,14 @@ public class ServiceTests
 		Assert.Equal(1, PlayerPrefs.GetInt("rdr_worldrank_HANGAR"));
 		play.Restart();
 		Assert.Contains("WorldCard_1/Unlocked/Rank: WORLD RANK : 1st!", play.Run("screen"));
+
+		// started on the service still signed in: an endless run, then every board's rank is stored
+		play.Run("tap Endless_1", "wait 2");
+		play.Run("enter Player " + EndlessTests.pit(play, "HangarLevels"), "wait 6");
+		PlayerPrefs.SetInt("rdr_worldrank_HANGAR", 0);
+		Assert.DoesNotContain("Exception", play.Run("tap LeaderboardsButton"));
+		Assert.Equal(1, PlayerPrefs.GetInt("rdr_endless_worldrank_HANGAR"));
+		Assert.Equal(1, PlayerPrefs.GetInt("rdr_worldrank_HANGAR"));
 	}
 
 	[Fact]
@@ -67,10 +75,11 @@ public class ServiceTests
 		var ui = play.Find<uiManager>("UI");
 		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3");
 		ui.hitarea.SetActive(true);
-		play.Run("focus true");
+		play.Run("focus false");
 		Assert.True(Everyplay.IsPaused());
 		Assert.False(ui.hitarea.activeSelf);
-		play.Run("focus false");
+		Assert.False(ui.pause_screen.activeSelf);
+		play.Run("focus true");
 		Assert.False(Everyplay.IsPaused());
 		Assert.True(ui.pause_screen.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
@@ -144,10 +153,10 @@ public class ServiceTests
 	{
 		using var play = new Play("cb_user_signin_canceled=canceled", "rdr_world_locked_1=1");
 		Assert.Equal(GPConnectionState.STATE_UNCONFIGURED, GooglePlayConnection.State);
-		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "focus true", "focus false");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "wait 3", "focus false", "focus true");
 		Assert.Equal(GPConnectionState.STATE_UNCONFIGURED, GooglePlayConnection.State);
 		PlayerPrefs.SetString("cb_user_signin_canceled", "signed_in");
-		play.Run("focus true", "focus false");
+		play.Run("focus false", "focus true");
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
 		Assert.NotNull(play.Find<Leaderboards>("mh").player_id);
 	}
@@ -165,16 +174,16 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void FocusLossPausesOnlyAPauseAllowedRunningGame()
+	public void FocusRegainedPausesOnlyAPauseAllowedRunningGame()
 	{
 		using var play = new Play("rdr_world_locked_1=1");
 		var ui = play.Find<uiManager>("UI");
-		play.Run("focus false");
+		play.Run("focus false", "focus true");
 		Assert.False(ui.pause_screen.activeSelf);
-		play.Run("tap WorldCard_1", "tap LevelCard_4", "focus false");
+		play.Run("tap WorldCard_1", "tap LevelCard_4", "focus false", "focus true");
 		Assert.False(play.Find<NativeEvents>("mh").allowPause);
 		Assert.False(ui.pause_screen.activeSelf);
-		play.Run("wait 3", "enter Player Finish", "focus false");
+		play.Run("wait 3", "enter Player Finish", "focus false", "focus true");
 		Assert.False(ui.pause_screen.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 	}

@@ -168,9 +168,11 @@ if(Input.GetKeyUp(KeyCode.UpArrow)) cancelJet();
 if(Input.GetKey(KeyCode.UpArrow)) startJump();
 
 if(Input.GetKeyUp(KeyCode.DownArrow)) startSlide();
+if(Input.GetKeyUp(KeyCode.RightArrow)) moveRight(false);
+if(Input.GetKeyUp(KeyCode.LeftArrow)) moveLeft(false);
 
 if(!charPaused && !platform){
-energy -= energy_drain;
+energy -= energy_drain * 60 * Time.deltaTime;
 energybar.fillAmount = energy;
 if(Time.timeScale >= 1){
 if(energy > 0 && gc.currentLevel > 1) energyAnim.SetFloat( "energy", energy );}
@@ -412,9 +414,6 @@ lookPos.x = playerStrafeObject.localPosition.x;
 lookPos.x += strafeSpeed * 2;
 lookTarget.localPosition = lookPos;}
 }
-
-if(Input.GetKeyUp(KeyCode.RightArrow)) moveRight(false);
-if(Input.GetKeyUp(KeyCode.LeftArrow)) moveLeft(false);
 
 if(resetLook == true){Vector3 lookPos = lookTarget.localPosition;lookPos.x = playerStrafeObject.localPosition.x;lookTarget.localPosition = lookPos;resetLook = false;}
 //##################
@@ -931,9 +930,9 @@ stickPos.x = pointer.position.x;
 joyStick_pos.position = stickPos;
 
 if(joyStick_pos.localPosition.x >= -10 && joyStick_pos.localPosition.x <= 10)
-strafeSpeed = maxStrafeSpeed - 0.01f * moveSensitivity;
-else if(joyStick_pos.localPosition.x >= -30 && joyStick_pos.localPosition.x <= 30)
 strafeSpeed = maxStrafeSpeed - 0.02f * moveSensitivity;
+else if(joyStick_pos.localPosition.x >= -30 && joyStick_pos.localPosition.x <= 30)
+strafeSpeed = maxStrafeSpeed - 0.01f * moveSensitivity;
 else
 strafeSpeed = maxStrafeSpeed * moveSensitivity;
 
@@ -1112,9 +1111,11 @@ label_sizes[2].sizeDelta = _size2;
 
 	RenderTexture currentActiveRT = RenderTexture.active;
     RenderTexture.active = charDeath;
+    Destroy(media_image);
     media_image = new Texture2D(charDeath.width, charDeath.height);
     media_image.ReadPixels(new Rect(0, 0, media_image.width, media_image.height), 0, 0);
     media_image.Apply();
+    RenderTexture.active = currentActiveRT;
     crashCam.SetActive(false);crashUI.SetActive(false);
 }
 
@@ -1199,6 +1200,7 @@ public void increaseSpeed(float amount)
 {
 CancelInvoke("lowerSpeed");
 turboSpeed += amount;
+if(turboSpeed < 0) turboSpeed = 0;
 if(turboSpeed >= maxTurboSpeed) turboSpeed = maxTurboSpeed;
 else char_anim.speed += amount/15;
 StartCoroutine(enableSpeedTrail());

@@ -60,7 +60,7 @@ public class elController : MonoBehaviour
 	
 	public virtual void spawnSector(int skill_range, float spawnPoint)
 	{		
-		if(skill_range >= 50)skill_range = sectors.Length;
+		if(skill_range >= 50 || skill_range > sectors.Length)skill_range = sectors.Length;
 		int number = UnityEngine.Random.Range(0, skill_range);
 		
 		//check if object is already spawned. If it is, try another number

@@ -522,6 +522,7 @@ public class hangarBoss : MonoBehaviour
 						Invoke("spawnNewObstacle", spawnTimer);
 					}
 				} else {
+					yield return null;
 					tryNewObstacle("default");
 				}
 			} else {
@@ -574,6 +575,7 @@ public class hangarBoss : MonoBehaviour
 			// Clean Old Objects
 			cleanObjects();
 		} else {
+			yield return null;
 			tryNewObstacle("laser");			
 		}
 	}
@@ -779,6 +781,7 @@ public class hangarBoss : MonoBehaviour
 
 			cleanObjects ();
 		} else {
+			yield return null;
 			tryNewCrate();
 		}
 	}

@@ -446,6 +446,7 @@ public class hhBoss : MonoBehaviour {
 						}
 						
 					}else{
+						yield return null;
 						tryNewObstacle("default");
 					}
 				}else{
@@ -510,6 +511,7 @@ public class hhBoss : MonoBehaviour {
 			newObjDistance+=7f;
 			cleanObjects();
 		}else{
+			yield return null;
 			tryNewCrate();	
 		}
 	}
@@ -667,7 +669,7 @@ public class hhBoss : MonoBehaviour {
 			
 			if(t >=1 || !moveShieldAllowed){
 				moveShieldAllowed=false;
-				yield return null;
+				yield break;
 			}
 			yield return null;
 		}
@@ -774,7 +776,7 @@ public class hhBoss : MonoBehaviour {
 			
 			faseParticles[4].SetActive(true);
 			explosions[4].Play();
-			gameController.ggc.increaseScore(750,explosions[3].transform, "score");
+			gameController.ggc.increaseScore(750,explosions[4].transform, "score");
 			gameController.ggc.sc.playSound(30);
 			
 			shakeManager.Shake(0.3f, 0.2f);
@@ -943,7 +945,6 @@ public class hhBoss : MonoBehaviour {
 		
 		bossActive=true;
 		doors_closed=true;
-		fase_step =0;
 		StartCoroutine(moveShield(1));
 		activeDoor=0;
 		for(var i=0;i < targetDoors.Length;i++ ){

@@ -79,7 +79,7 @@ public class soundManager : MonoBehaviour {
 	}
 
 	public IEnumerator stopJetPack() {
-		if(ui.sfx_enabled == true){
+		if(jp_loop.isPlaying){
 			float fadeTime = 0f;
 			float start_volume = jp_loop.volume;
 			while (fadeTime <= 1f) {

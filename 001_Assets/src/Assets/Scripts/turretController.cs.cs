@@ -56,7 +56,7 @@ public class turretController : MonoBehaviour
 			if(delayed == false && health > 0)
 			{
 				if(shoot_timeout > 0)
-					shoot_timeout -= fire_rate;
+					shoot_timeout -= fire_rate * 60 * Time.deltaTime;
 				else if(shoot_timeout == 0)
 				{
 					shoot_timeout = 1;
@@ -289,6 +289,7 @@ public class turretController : MonoBehaviour
 		health -= damage;
 		
 		delayed = true;
+		StopAllCoroutines();
 		
 		Invoke("resumeShooting", delay);
 		

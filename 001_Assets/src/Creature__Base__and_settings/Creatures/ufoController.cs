@@ -31,7 +31,7 @@ if ( lookAtPlayer == shouldUseLateUpdate )
 {
 if ( !( shoot_timeout<=0))
 {
-shoot_timeout -= fire_rate;
+shoot_timeout -= fire_rate * 60 * Time.deltaTime;
 }
 else if ( shoot_timeout==0 )
 {

@@ -349,6 +349,7 @@ public class forestBossController : MonoBehaviour
 					{
 						if(obstacles[item_nmb].activeSelf || spawnPoint == activeDoor)
 						{
+							yield return null;
 							tryNewObstacle("default");
 						}
 						else
@@ -810,6 +811,7 @@ public class forestBossController : MonoBehaviour
 		}
 		else
 		{
+			yield return null;
 			tryNewCrate(zpos);
 		}
 	}

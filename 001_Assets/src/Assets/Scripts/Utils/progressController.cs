@@ -438,11 +438,12 @@ public class progressController : MonoBehaviour
                 }
                 else status_label.text = string.Concat(currentProgress, " / ", max_status);
 
-                Invoke("hideMissionStatus", 2);
+                if (currentProgress < max_status) Invoke("hideMissionStatus", 2);
             }
             else
             {
                 mission_status_label.text = string.Concat(currentProgress," / ",max_status);
+                if (currentProgress >= max_status) StartCoroutine(showMissionComplete());
             }
 
         }
@@ -628,7 +629,7 @@ public class progressController : MonoBehaviour
             total_unlocks += robots.Length;
 
             progressTexts[6].text = string.Concat("ROBOTS UPGRADED:\n<size=40><COLOR=\"#FFB41AFF\">", robot_upgrades, " / ", robots.Length, "</COLOR></size>");
-            max_unlocks += robot_upgrades;
+            max_unlocks += robot_upgrades * 20;
             total_unlocks += robots.Length * 20;
 
             gameController.ggc.ui.getProgress();
@@ -761,7 +762,7 @@ public class progressController : MonoBehaviour
                     else if(i == 59) reward = "MODEL MGBT-1404'S LEFT ARM";
                     else if(i == 74) reward = "MODEL MGBT-1404'S ARMOR!";
                 }
-                else reward = string.Concat("REWARD: ", 25 + (5 * (i + 1)), " COINS!");
+                else reward = string.Concat("REWARD: ", 25 + (5 * i), " COINS!");
 
                 if (i < currentMission) status = "disabled";
                 else if (i == currentMission) status = "active";
@@ -803,20 +804,20 @@ public class progressController : MonoBehaviour
                     else if(i == 59) reward = "MODEL MGBT-1404'S LEFT ARM";
                     else if(i == 74) reward = "MODEL MGBT-1404'S ARMOR!";
                 }
-                else reward = string.Concat("REWARD: ", 25 + (5 * (i + 1)), " COINS!");
+                else reward = string.Concat("REWARD: ", 25 + (5 * i), " COINS!");
 
                 missionItems[i].updateStatus(mission_labels[i].ToUpper(), reward.ToUpper(), status);
             }
         }
 
 
-        Vector3 mTransform = scroller.transform.InverseTransformPoint(missionContainer.position) - scroller.transform.InverseTransformPoint(missionItems[currentMission].GetComponent<Transform>().position);
+        Vector3 mTransform = scroller.transform.InverseTransformPoint(missionContainer.position) - scroller.transform.InverseTransformPoint(missionItems[Mathf.Min(currentMission, missionItems.Length - 1)].GetComponent<Transform>().position);
         float containerY = mTransform.y;
         Vector2 missionTransform = missionContainer.anchoredPosition;
         missionTransform.y = containerY;
         missionContainer.anchoredPosition = missionTransform;
 
-        missions_label.text = string.Concat((currentMission + 1), " / ",  mission_progress.Length);
+        missions_label.text = string.Concat(Mathf.Min(currentMission + 1, mission_progress.Length), " / ",  mission_progress.Length);
 
 
     }
@@ -994,7 +995,7 @@ public class progressController : MonoBehaviour
         string suffix = null;
 
 
-        gameController.ggc.mh.SendMessage("trackEvent", "Robots : " + cur_robot.robot_name + " : Show Upgrade : " + upg_name);
+        gameController.ggc.mh.SendMessage("trackEvent", "Robots : " + cur_robot.robot_name + " : Show Upgrade : " + type);
 
         int price = ((robotInfo)robots[rid].GetComponent(typeof(robotInfo))).upgrade_price;
 
@@ -1336,15 +1337,15 @@ public class progressController : MonoBehaviour
         {
             robotInfo cur_robot = robots[i].GetComponent<robotInfo>();
 
-            if ((cur_robot.jetpack_level + 1) * cur_robot.upgrade_price < coins)
+            if ((cur_robot.jetpack_level + 1) * cur_robot.upgrade_price < coins && cur_robot.jetpack_level < 5)
             {
                 if (cur_robot.jetpack_level < 5 && cur_robot.unlocked == value) alert = true;
             }
-            else if ((cur_robot.weapon_level + 1) * cur_robot.upgrade_price < coins)
+            else if ((cur_robot.weapon_level + 1) * cur_robot.upgrade_price < coins && cur_robot.weapon_level < 5)
             {
                 if (cur_robot.weapon_level < 5 && cur_robot.unlocked == value) alert = true;
             }
-            else if ((cur_robot.armor_level + 1) * cur_robot.upgrade_price < coins)
+            else if ((cur_robot.armor_level + 1) * cur_robot.upgrade_price < coins && cur_robot.armor_level < 5)
             {
                 if (cur_robot.armor_level < 5 && cur_robot.unlocked == value) alert = true;
             }

@@ -73,6 +73,7 @@ public class Leaderboards : MonoBehaviour {
 	public void showLeaderBoards() {
 
 		if(GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
+			player_id = Singleton<GooglePlayManager>.Instance.player;
 			Singleton<GooglePlayManager>.Instance.ShowLeaderBoardsUI();
 			GooglePlayManager.ActionLeaderboardsLoaded += OnLeaderBoardsLoaded;
 			Singleton<GooglePlayManager>.Instance.LoadLeaderBoards();
@@ -302,7 +303,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_endless_worldrank_MIX", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_hangar_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_hangar_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_hangar_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 
@@ -310,7 +312,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_endless_worldrank_HANGAR", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_forest_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_forest_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_forest_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 
@@ -318,7 +321,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_endless_worldrank_FOREST", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_hh_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_hh_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(endless_hh_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 
@@ -326,7 +330,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_endless_worldrank_HAUNTED HOUSE", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(tutorial_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(tutorial_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(tutorial_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 
@@ -334,7 +339,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_worldrank_TUTORIAL", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(hangar_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(hangar_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(hangar_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 
@@ -342,7 +348,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_worldrank_HANGAR", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(forest_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(forest_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(forest_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 
@@ -350,7 +357,8 @@ public class Leaderboards : MonoBehaviour {
 									GPCollectionType.GLOBAL).Rank;
 
 				PlayerPrefs.SetInt("rdr_worldrank_FOREST", leaderboard_rank);
-			}else if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(haunted_leaderboard_an) != null) {
+			}
+			if(Singleton <GooglePlayManager>.Instance.GetLeaderBoard(haunted_leaderboard_an) != null) {
 				GPLeaderBoard leaderboard = Singleton <GooglePlayManager>.Instance.GetLeaderBoard(haunted_leaderboard_an);
 				int leaderboard_rank = leaderboard.GetScoreByPlayerId(
 									player_id.playerId, 

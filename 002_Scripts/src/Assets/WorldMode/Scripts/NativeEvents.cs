@@ -27,10 +27,10 @@ public class NativeEvents : MonoBehaviour {
 
 
 
-	void OnApplicationFocus(bool pauseStatus) {
+	void OnApplicationFocus(bool hasFocus) {
 	
 
-		if(pauseStatus == true) {
+		if(hasFocus == false) {
 			if(Everyplay.IsRecording() ) {
 				Everyplay.PauseRecording();
 			}

@@ -646,7 +646,7 @@ public class gameController : MonoBehaviour {
 				if (currentLevel != 0 && energy > 0)
 					f_score = f_score + (int)(energy * 1000);
 				
-				if (shots_fired > 1 && (int)((shots_hit / shots_fired) * 100) >= 25)
+				if (shots_fired > 10 && (int)((shots_hit / shots_fired) * 100) >= 25)
 					f_score = f_score + (int)((shots_hit / shots_fired) * 1000);
 				
 				if(coins_level > 0 && coins_level >= levelContainer.wlc.ads[currentLevel].GetComponent<levelController>().max_coins)
@@ -982,6 +982,9 @@ public class gameController : MonoBehaviour {
 		enemies_ds = 0;
 		energy_pickup = 0;
 		targets_ds = 0;
+		crates_level = 0;
+		enemies_level = 0;
+		targets_level = 0;
 		
 		levelCompleted = false;
 		
@@ -1092,6 +1095,7 @@ public class gameController : MonoBehaviour {
 		{
 			if(!loading_endless)
 			{
+				float last_meters = meters_run;
 				meters_run = char_obj.playerStrafeObject.position.z;
 				meters_run_damage = meters_run - damagePos;
 
@@ -1112,10 +1116,10 @@ public class gameController : MonoBehaviour {
 				
 				// achievements	
 					
-				if((int)meters_run == 750) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_1"); else
-				if((int)meters_run == 1500) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_2"); else
-				if((int)meters_run == 5000) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_3"); else
-				if((int)meters_run == 10000) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_4");
+				if(last_meters < 750 && meters_run >= 750) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_1"); else
+				if(last_meters < 1500 && meters_run >= 1500) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_2"); else
+				if(last_meters < 5000 && meters_run >= 5000) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_3"); else
+				if(last_meters < 10000 && meters_run >= 10000) mh.SendMessage("submitAchievement", "cb_ach_endless_tier_4");
 			}
 				
 		}
@@ -1149,6 +1153,7 @@ public class gameController : MonoBehaviour {
 		Destroy(rt);
 		
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		ScreenCapture.CaptureScreenshot("E:/DeathRun/Marketing/Ingame Screenshots/cb_ipad_screenshot_" + DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + ".png", (int)timer);
 		print("screenshot taken");
 
