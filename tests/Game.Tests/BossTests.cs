@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J11: the boss fights in levels 28 (hangar), 53 (forest) and 78 (haunted house).
+// The boss fights in levels 28 (hangar), 53 (forest) and 78 (haunted house).
 public class BossTests
 {
 	static Play start(int world, int level)

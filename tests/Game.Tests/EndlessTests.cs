@@ -3,7 +3,7 @@ using SA.Common.Pattern;
 using UnityEngine;
 using Xunit;
 
-// J12: endless mode.
+// Endless mode.
 public class EndlessTests
 {
 	internal const string HangarUnlocked = "rdr_world_locked_1=1", ForestUnlocked = "rdr_world_locked_2=1", EndlessUnlocked = "rr_eco_mis_pg=0_0_0_0_0_0_0_0_0_0_0_1_0";

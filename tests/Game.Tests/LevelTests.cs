@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4-J9: robot controls, pickups, targets and breakables, enemies and hazards, finishing and failing a level.
+// Robot controls, pickups, targets and breakables, enemies and hazards, finishing and failing a level.
 public class LevelTests
 {
 	static readonly string[] allWorlds = { "rdr_world_locked_1=1", "rdr_world_locked_2=1", "rdr_world_locked_3=1" };

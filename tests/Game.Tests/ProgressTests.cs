@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J13-J16: missions, robot workshop, shop and purchases, stats.
+// Missions, robot workshop, shop and purchases, stats.
 public class ProgressTests
 {
 	const string world1 = "rdr_world_locked_1=1";

@@ -4,7 +4,7 @@ using SA.Common.Pattern;
 using UnityEngine;
 using Xunit;
 
-// J17-J23: leaderboards and achievements, analytics, notifications, focus and pause, sound, effects, share and record.
+// Leaderboards and achievements, analytics, notifications, focus and pause, sound, effects, share and record.
 public class ServiceTests
 {
 	static int tempAudio() { return Engine.All.Count(g => g.name == "TempAudio"); }

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J1-J3: launch, world select, level select and start.
+// Launch, world select, level select and start.
 public class StartTests
 {
 	[Fact]

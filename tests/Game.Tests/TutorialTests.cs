@@ -1,6 +1,6 @@
 using Xunit;
 
-// J10: the tutorial, world 0 levels 0-3 through levelContainer.loadLevel and tutController.
+// The tutorial, world 0 levels 0-3 through levelContainer.loadLevel and tutController.
 public class TutorialTests
 {
 	/// <summary>The tutorial world's level list, levels 1-3 unlocked.</summary>
