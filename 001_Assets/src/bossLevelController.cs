@@ -85,8 +85,4 @@ public class bossLevelController : MonoBehaviour
 	{
 		resetBackGrounds();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

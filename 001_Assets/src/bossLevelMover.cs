@@ -35,8 +35,4 @@ public class bossLevelMover : MonoBehaviour
 		}
 		(this.GetComponent(typeof(BoxCollider)) as BoxCollider).enabled = false;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

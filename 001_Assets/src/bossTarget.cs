@@ -105,8 +105,4 @@ public class bossTarget : MonoBehaviour
 		active = false;
 		health = max_health;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -27,8 +27,4 @@ public class coinInfo : MonoBehaviour
 	{
 		resetCoin();
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

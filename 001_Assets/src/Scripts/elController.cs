@@ -308,8 +308,4 @@ public class elController : MonoBehaviour
 			if(bq_clean >= background_queue.Length)bq_clean = 0;
 		}
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

@@ -208,8 +208,4 @@ public class endlessController : MonoBehaviour
 		((elController)forestLevels.GetComponent(typeof(elController))).resetLevels();
 		((elController)hauntedLevels.GetComponent(typeof(elController))).resetLevels();
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

@@ -60,8 +60,4 @@ public Vector3 target;
 		((ParticleSystem)hitParticle.GetComponent(typeof(ParticleSystem))).Play();
 		destroyBullet();
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

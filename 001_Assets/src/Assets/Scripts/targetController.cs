@@ -27,9 +27,4 @@ public class targetController : MonoBehaviour
 	{
 		loadAnimation();
 	}
-	
-	public void Main()
-	{
-	    
-	}
 }

@@ -48,8 +48,4 @@ public class targetTrigger : MonoBehaviour
 	{
 		resetTarget();
 	}
-	
-	public void Main()
-	{
-	}
 }

@@ -306,8 +306,4 @@ public class turretController : MonoBehaviour
 			turret_hit.Play("hit");	
 		}
 	}
-	
-	public void Main()
-	{
-	}
 }

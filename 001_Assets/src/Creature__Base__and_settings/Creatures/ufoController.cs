@@ -1,4 +1,6 @@
-using UnityEngine;using System;using System.Collections;using System.Collections.Generic;using System.Linq;using System.IO;using System.Text.RegularExpressions;
+using UnityEngine;
+using System;
+using System.Collections;
 [Serializable]
 public class ufoController : MonoBehaviour
 {
@@ -219,21 +221,5 @@ ufo_hit.Play("idle");
 public virtual void OnEnable()
 {
 resetUfo();
-}
-public virtual void Main()
-{
-}
-}
-[System.Serializable]
-public class ufoSwitch : MonoBehaviour
-{
-public string type = "activate";
-public ufoController parent;
-public virtual void switchUfo()
-{
-parent.switchUfo(type);
-}
-public virtual void Main()
-{
 }
 }
