@@ -23,15 +23,13 @@ public class bossLevelController : MonoBehaviour
 				background_z += 50;
 				backgrounds[background_index].SetActive(false);
 				backgrounds[background_index].SetActive(true);
-				var _1 = background_z;
-				var _2 = (backgrounds[background_index].GetComponent(typeof(Transform)) as Transform).position;
-				_2.z = _1;
-				(backgrounds[background_index].GetComponent(typeof(Transform)) as Transform).position = _2;
+				var bgPos = (backgrounds[background_index].GetComponent(typeof(Transform)) as Transform).position;
+				bgPos.z = background_z;
+				(backgrounds[background_index].GetComponent(typeof(Transform)) as Transform).position = bgPos;
 				background_triggers[background_index].enabled = true;
-				var _3 = finishLevel.position.z + 50;
-				var _4 = finishLevel.position;
-				_4.z = _3;
-				finishLevel.position = _4;
+				var finishPos = finishLevel.position;
+				finishPos.z = finishLevel.position.z + 50;
+				finishLevel.position = finishPos;
 				last_bg = id;
 				background_index++;
 				if (background_index >= backgrounds.Length) background_index = 0;
@@ -48,26 +46,23 @@ public class bossLevelController : MonoBehaviour
 		if (currentWorld == 3)
 		{
 			background_z = 35.55f;
-			var _1 = 271.288f;
-			var _2 = finishLevel.position;
-			_2.z = _1;
-			finishLevel.position = _2;
+			var finishPos = finishLevel.position;
+			finishPos.z = 271.288f;
+			finishLevel.position = finishPos;
 		}
 		else
 		{
 			background_z = 36.15f;
-			var _3 = 222.1f;
-			var _4 = finishLevel.position;
-			_4.z = _3;
-			finishLevel.position = _4;
+			var finishPos = finishLevel.position;
+			finishPos.z = 222.1f;
+			finishLevel.position = finishPos;
 		}
 		for (i = 0; i < backgrounds.Length; i++)
 		{
 			backgrounds[i].SetActive(true);
-			var _5 = background_z;
-			var _6 = (backgrounds[i].GetComponent(typeof(Transform)) as Transform).position;
-			_6.z = _5;
-			(backgrounds[i].GetComponent(typeof(Transform)) as Transform).position = _6;
+			var bgPos = (backgrounds[i].GetComponent(typeof(Transform)) as Transform).position;
+			bgPos.z = background_z;
+			(backgrounds[i].GetComponent(typeof(Transform)) as Transform).position = bgPos;
 			background_z += 50;
 		}
 		background_z -= 50;

@@ -20,9 +20,9 @@ public class bossTarget : MonoBehaviour
 	public virtual void spawnTarget()
 	{
 		health = max_health;
-		var _1 = hitMat.material.color;
-		_1.a = 0;
-		hitMat.material.color = _1;
+		var hitColor = hitMat.material.color;
+		hitColor.a = 0;
+		hitMat.material.color = hitColor;
 		if (boss_nmb == 2) speed = 2;
 		anim["open"].speed = speed;
 		anim["open"].time = 0;
@@ -42,11 +42,11 @@ public class bossTarget : MonoBehaviour
 			shakeManager.Shake(0.15f, 0.15f);
 			if (health > 0)
 			{
-				var _1 = hitMat.material.color;
-				_1.a = 1 - health / max_health;
-				if (_1.a >= 1) _1.a = 1;
-				else if (_1.a <= 0) _1.a = 0;
-				hitMat.material.color = _1;
+				var hitColor = hitMat.material.color;
+				hitColor.a = 1 - health / max_health;
+				if (hitColor.a >= 1) hitColor.a = 1;
+				else if (hitColor.a <= 0) hitColor.a = 0;
+				hitMat.material.color = hitColor;
 			}
 			else if (health <= 0)
 			{

@@ -131,7 +131,6 @@ public class hangarBoss : MonoBehaviour
 	}
 
 	public virtual void resetBoss(){
-		float animID = -1;
 		player_object = gameController.ggc.char_obj.playerStrafeObject;
 		fight_active = true;
 		healthbar = gameController.ggc.healthbar;
@@ -151,7 +150,7 @@ public class hangarBoss : MonoBehaviour
 
 		// Fases
 		healthbar.fillAmount = health / 1000;
-		bossUI.Play("defaultBoss", (int)animID, 0);
+		bossUI.Play("defaultBoss", -1, 0);
 		moveForward_obj_trigger.enabled = false;
 		bossObject.SetActive(true);
 		faseParticles[0].SetActive(false);
@@ -261,7 +260,6 @@ public class hangarBoss : MonoBehaviour
 	}
 
 	public virtual IEnumerator sneezeAttack(int type){
-		float animID = -1;
 		CancelInvoke("tryNewDoor");
 		if (bossActive == true){
 			currentStep = "sneeze";
@@ -270,7 +268,7 @@ public class hangarBoss : MonoBehaviour
 			StartCoroutine(moveBoss("sneeze", 0.5f));
 			shakeManager.Shake(0.2f, 0.15f);
 			gameController.ggc.sc.playSound(29);
-			boss_anim.Play("sneeze", (int)animID, 0);
+			boss_anim.Play("sneeze", -1, 0);
 			yield return new WaitForSeconds(0.9f);
 			gameController.ggc.sc.playSound(27);
 			shakeManager.Shake(0.4f, 0.2f);
@@ -457,7 +455,6 @@ public class hangarBoss : MonoBehaviour
 	}
 
 	public virtual IEnumerator spawnObstacle(){
-		float animID = -1;
 		int rndSpawnPos = Random.Range(0, 3);
 
 		// Check if player is within view
@@ -482,7 +479,7 @@ public class hangarBoss : MonoBehaviour
 
 					// Play spawn anim
 					if (boss_anim.GetCurrentAnimatorStateInfo(0).nameHash == -178524345)
-						boss_anim.Play("spawn", (int)animID, 0);
+						boss_anim.Play("spawn", -1, 0);
 					StartCoroutine(showUitlaat());
 					shakeManager.Shake(0.1f, 0.1f);
 					((Transform)obstacles[rnd].GetComponent(typeof(Transform))).position = new Vector3(((Transform)obstacles[rnd].GetComponent(typeof(Transform))).position.x, ((Transform)obstacles[rnd].GetComponent(typeof(Transform))).position.y, obj_spawnpoints[rndSpawnPos].position.z);
@@ -534,7 +531,6 @@ public class hangarBoss : MonoBehaviour
 	}
 
 	public virtual IEnumerator spawnLaserObstacle(){
-		float animID = -1;
 		int rnd = Random.Range(0, moveObstacles.Length);
 
 		// Check if there is allready an object in the lane
@@ -542,7 +538,7 @@ public class hangarBoss : MonoBehaviour
 
 			// Play spawn anim
 			yield return new WaitForSeconds(0.25f);
-			boss_anim.Play("spawn", (int)animID, 0);
+			boss_anim.Play("spawn", -1, 0);
 			StartCoroutine(showUitlaat());
 			((Transform)moveObstacles[rnd].GetComponent(typeof(Transform))).position = new Vector3(((Transform)moveObstacles[rnd].GetComponent(typeof(Transform))).position.x, ((Transform)moveObstacles[rnd].GetComponent(typeof(Transform))).position.y, newObjDistance);
 			((Transform)moveObstacles[rnd].GetComponent(typeof(Transform))).position = new Vector3(obj_spawnpoints[randomMoveSpawnPos].position.x, ((Transform)moveObstacles[rnd].GetComponent(typeof(Transform))).position.y, ((Transform)moveObstacles[rnd].GetComponent(typeof(Transform))).position.z);
@@ -737,7 +733,6 @@ public class hangarBoss : MonoBehaviour
 	}
 
 	public virtual void spawnStar(int health, int nmb){
-		float animID = -1;
 		int rnd = 0;
 
 		if (health == 750)
@@ -749,7 +744,7 @@ public class hangarBoss : MonoBehaviour
 
 		// Play spawn anim
 		StartCoroutine (showUitlaat());
-		boss_anim.Play("spawn", (int)animID, 0);
+		boss_anim.Play("spawn", -1, 0);
 		shakeManager.Shake(0.2f, 0.2f);
 		((Transform)Stars[rnd].GetComponent(typeof(Transform))).position = new Vector3(((Transform)Stars[rnd].GetComponent(typeof(Transform))).position.x, ((Transform)Stars[rnd].GetComponent(typeof(Transform))).position.y, obj_spawnpoints[nmb].position.z);
 		((Transform)Stars[rnd].GetComponent(typeof(Transform))).position = new Vector3(obj_spawnpoints[nmb].position.x, ((Transform)Stars[rnd].GetComponent(typeof(Transform))).position.y, ((Transform)Stars[rnd].GetComponent(typeof(Transform))).position.z);
@@ -760,13 +755,12 @@ public class hangarBoss : MonoBehaviour
 	}
 
 	public virtual IEnumerator spawnCrate(){
-		float animID = -1;
 		int rnd = Random.Range(0, crate_pickups.Length);
 		if (crate_pickups [rnd].activeSelf == false) {
 			yield return new WaitForSeconds (0.25f);
 
 			StartCoroutine (showUitlaat());
-			boss_anim.Play("spawn", (int)animID, 0);
+			boss_anim.Play("spawn", -1, 0);
 			shakeManager.Shake(0.1f, 0.1f);
 			crate_pickups [rnd].SetActive (true);
 			((Transform)crate_pickups [rnd].GetComponent (typeof(Transform))).position = new Vector3 (((Transform)crate_pickups [rnd].GetComponent (typeof(Transform))).position.x, ((Transform)crate_pickups [rnd].GetComponent (typeof(Transform))).position.y, newObjDistance);
@@ -863,11 +857,10 @@ public class hangarBoss : MonoBehaviour
 		healthbar.fillAmount = health/1000;
 
 		shakeManager.Shake(0.3f, 0.2f);
-		float animID = -1;
-		bossHit_anim.Play("hit", (int)animID, 0);	// Flash BossHit
-		bossUI.Play("popBoss", (int)animID, 0);	// Pop HealthBar
+		bossHit_anim.Play("hit", -1, 0);	// Flash BossHit
+		bossUI.Play("popBoss", -1, 0);	// Pop HealthBar
 		if (currentStep != "sneeze")
-			boss_anim.Play("hit" + Random.Range(1,5), (int)animID, 0);	// Do boss Hit
+			boss_anim.Play("hit" + Random.Range(1,5), -1, 0);	// Do boss Hit
 
 		// Remember the active door
 		int tempActiveDoor = activeDoor;

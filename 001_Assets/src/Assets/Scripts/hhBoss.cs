@@ -76,7 +76,6 @@ public class hhBoss : MonoBehaviour {
 
 	public int lastDoor=0;
 	public virtual void resetBoss (){
-		int warning_id = -1;
 		if(gameObject.activeSelf){
 			print("reset boss?");
 			player_object = gameController.ggc.char_obj.playerStrafeObject;
@@ -95,7 +94,7 @@ public class hhBoss : MonoBehaviour {
 			ridder_anim.Play("idle");
 			
 			healthbar.fillAmount = health/1500;
-			bossUI.Play("defaultBoss", warning_id, 0);
+			bossUI.Play("defaultBoss", -1, 0);
 			
 			obstacles_spawned=0;
 			max_obstacles=5;
@@ -104,9 +103,8 @@ public class hhBoss : MonoBehaviour {
 			fase_step=0;
 			spawnTimer=1.5f;
 			
-			float temp_z = player_object.position.z+20;
 			Vector3 temp_pos =transform.position;
-			temp_pos.z=temp_z;
+			temp_pos.z=player_object.position.z+20;
 			transform.position =temp_pos;
 			
 			resetObjects();
@@ -137,8 +135,7 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual void FixedUpdate (){
-		var temp_direction=true;
-		if(fight_active==temp_direction){
+		if(fight_active){
 			target_pos = transform.position;
 			target_pos.z = player_object.position.z+distance;
 			if(target_pos.z-5 <= lastObject_pos){
@@ -150,7 +147,6 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual System.Collections.IEnumerator moveBoss (string type, float seconds) {
-		var temp_direction=true;
 		float newDistance=20;
 		float tempDistance = distance;
 		
@@ -196,15 +192,14 @@ public class hhBoss : MonoBehaviour {
 			}
 			
 			
-			if(t >=1 || gameController.ggc.char_obj.pushback == temp_direction){
+			if(t >=1 || gameController.ggc.char_obj.pushback){
 				yield return null;	
 			}
 			yield return null;	
 		}
 		if(type=="back"){
-			float temp_z = transform.position.z-15f;
 			Vector3 temp_pos =moveForward_obj.position;
-			temp_pos.z=temp_z;
+			temp_pos.z=transform.position.z-15f;
 			moveForward_obj.position =temp_pos;
 			moveForward_obj_trigger.enabled=true;
 		}else if(type=="forward"){
@@ -213,9 +208,8 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual void nextStep (){
-		var temp_direction=true;
 		CancelInvoke("tryNewDoor");
-		if(bossActive==temp_direction){
+		if(bossActive){
 			if(boss_fase==1){
 				if(fase_step==0){
 					startObstacleSpawn(5);
@@ -383,7 +377,7 @@ public class hhBoss : MonoBehaviour {
 		Invoke("spawnNewObstacle", spawnTimer);
 	}
 	public virtual System.Collections.IEnumerator spawnObstacle () {
-		int randObj = Random.Range(0,3);
+		int randSpawnPos = Random.Range(0,3);
 		
 		
 		if(!gameController.ggc.char_obj.pushback){
@@ -400,28 +394,25 @@ public class hhBoss : MonoBehaviour {
 				
 				int randObject =Random.Range(0,max_obj);
 				
-				float temp = obj_spawnpoints[randObj].position.z;
-				if((temp-lastObject_pos)>=4){
-					if(!obstacles[randObject].activeSelf && randObj!= activeDoor){
+				if((obj_spawnpoints[randSpawnPos].position.z-lastObject_pos)>=4){
+					if(!obstacles[randObject].activeSelf && randSpawnPos!= activeDoor){
 						boss_anim["spawn"].time =0;
 						boss_anim["spawn"].speed =1;
 						boss_anim.CrossFade("spawn");
 						shakeManager.Shake(0.1f, 0.1f);
 						
-						float temp2 = obj_spawnpoints[randObj].position.z;
 						Vector3 temp_pos =((Transform)obstacles[randObject].GetComponent(typeof(Transform))).position;
-						temp_pos.z=temp2;
+						temp_pos.z=obj_spawnpoints[randSpawnPos].position.z;
 						((Transform)obstacles[randObject].GetComponent(typeof(Transform))).position =temp_pos;
 						
-						float temp3 = obj_spawnpoints[randObj].position.x;
 						Vector3 temp_pos2 =((Transform)obstacles[randObject].GetComponent(typeof(Transform))).position;
-						temp_pos2.x=temp3;
+						temp_pos2.x=obj_spawnpoints[randSpawnPos].position.x;
 						((Transform)obstacles[randObject].GetComponent(typeof(Transform))).position =temp_pos2;
 						
 						obstacles[randObject].SetActive(true);
-						lastObject_pos=obj_spawnpoints[randObj].position.z;
+						lastObject_pos=obj_spawnpoints[randSpawnPos].position.z;
 						
-						gameController.ggc.pc.spawnObject(obj_spawnpoints[randObj].position);
+						gameController.ggc.pc.spawnObject(obj_spawnpoints[randSpawnPos].position);
 						gameController.ggc.sc.playSound(28);
 						
 						cleanObjects();
@@ -460,18 +451,16 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual void tryNewObstacle (string type){
-		var temp_direction=true;
 		
-		if(bossActive==temp_direction){
+		if(bossActive){
 			if(type=="default"){
 				StartCoroutine(spawnObstacle());
 			}
 		}
 	}
 	public virtual void spawnNewObstacle (){
-		var temp_direction=true;
 		
-		if(bossActive==temp_direction){
+		if(bossActive){
 			CancelInvoke("spawnNewObstacle");
 			if(currentStep != "moving"){
 				StartCoroutine(spawnObstacle());
@@ -481,28 +470,26 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual System.Collections.IEnumerator spawnCrate () {
-		int rand_str = Random.Range(0,(crate_pickups.Length));
+		int rand_crate = Random.Range(0,(crate_pickups.Length));
 		
-		if(!crate_pickups[rand_str].activeSelf){
+		if(!crate_pickups[rand_crate].activeSelf){
 			yield return new WaitForSeconds(0.25f);
 			boss_anim["spawn"].time =0;
 			boss_anim["spawn"].speed =1;
 			boss_anim.CrossFade("spawn");
 			shakeManager.Shake(0.1f, 0.1f);
 			
-			crate_pickups[rand_str].SetActive(true);
-			float temp = newObjDistance;
-			Vector3 temp_pos =((Transform)crate_pickups[rand_str].GetComponent(typeof(Transform))).position;
-			temp_pos.z=temp;
-			((Transform)crate_pickups[rand_str].GetComponent(typeof(Transform))).position =temp_pos;
+			crate_pickups[rand_crate].SetActive(true);
+			Vector3 temp_pos =((Transform)crate_pickups[rand_crate].GetComponent(typeof(Transform))).position;
+			temp_pos.z=newObjDistance;
+			((Transform)crate_pickups[rand_crate].GetComponent(typeof(Transform))).position =temp_pos;
 			
-			float temp2 = obj_spawnpoints[randomMoveSpawnPos].position.x;
-			Vector3 temp_pos2 =((Transform)crate_pickups[rand_str].GetComponent(typeof(Transform))).position;
-			temp_pos2.x=temp2;
-			((Transform)crate_pickups[rand_str].GetComponent(typeof(Transform))).position =temp_pos2;
+			Vector3 temp_pos2 =((Transform)crate_pickups[rand_crate].GetComponent(typeof(Transform))).position;
+			temp_pos2.x=obj_spawnpoints[randomMoveSpawnPos].position.x;
+			((Transform)crate_pickups[rand_crate].GetComponent(typeof(Transform))).position =temp_pos2;
 			
 			
-			gameController.ggc.pc.spawnObject(((Transform)crate_pickups[rand_str].GetComponent(typeof(Transform))).position);
+			gameController.ggc.pc.spawnObject(((Transform)crate_pickups[rand_crate].GetComponent(typeof(Transform))).position);
 			gameController.ggc.sc.playSound(28);
 			randomMoveSpawnPos=Random.Range(0,3);
 			
@@ -520,15 +507,13 @@ public class hhBoss : MonoBehaviour {
 	}
 	public virtual void spawnSpin (){
 		spinnen[sid].SetActive(true);
-		float temp = newObjDistance;
 		Vector3 temp_pos =((Transform)spinnen[sid].GetComponent(typeof(Transform))).position;
-		temp_pos.z=temp;
+		temp_pos.z=newObjDistance;
 		((Transform)spinnen[sid].GetComponent(typeof(Transform))).position =temp_pos;
 		
 		
-		float temp2 = obj_spawnpoints[randomMoveSpawnPos].position.x;
 		Vector3 temp_pos2 =((Transform)spinnen[sid].GetComponent(typeof(Transform))).position;
-		temp_pos2.x=temp2;
+		temp_pos2.x=obj_spawnpoints[randomMoveSpawnPos].position.x;
 		((Transform)spinnen[sid].GetComponent(typeof(Transform))).position =temp_pos2;
 		
 		lastObject_pos =newObjDistance;
@@ -542,7 +527,6 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual System.Collections.IEnumerator fireCanon (string direction) {
-		int warning_id = -1;
 		if(direction=="shoot_right"){
 			ridder_anim["shoot_right_intro"].time =0;
 			ridder_anim["shoot_right_intro"].speed =1;
@@ -553,7 +537,7 @@ public class hhBoss : MonoBehaviour {
 			ridder_anim.CrossFade("shoot_left_intro");
 		}
 		
-		((Animator)warnings[0].GetComponent(typeof(Animator))).Play("showBig", warning_id, 0);
+		((Animator)warnings[0].GetComponent(typeof(Animator))).Play("showBig", -1, 0);
 		yield return new WaitForSeconds(1);
 		ridder_anim[direction].time =0;
 		ridder_anim[direction].speed =1;
@@ -575,7 +559,6 @@ public class hhBoss : MonoBehaviour {
 	
 	
 	public virtual System.Collections.IEnumerator swordAttack (string type) {
-		int warning_id = -1;
 		
 		if(type=="sword_slash_left"){
 			ridder_anim["sword_slash_left_intro"].time =0;
@@ -590,7 +573,7 @@ public class hhBoss : MonoBehaviour {
 		}
 		
 		
-		((Animator)warnings[1].GetComponent(typeof(Animator))).Play("showBig", warning_id, 0);
+		((Animator)warnings[1].GetComponent(typeof(Animator))).Play("showBig", -1, 0);
 		yield return new WaitForSeconds(1.2f);
 		shakeManager.Shake(0.2f, 0.2f);
 		ridder_anim[type].time =0;
@@ -607,9 +590,8 @@ public class hhBoss : MonoBehaviour {
 		nextStep();
 	}
 	public virtual System.Collections.IEnumerator spikeAttack () {
-		int warning_id = -1;
 		
-		((Animator)warnings[2].GetComponent(typeof(Animator))).Play("showBig", warning_id, 0);
+		((Animator)warnings[2].GetComponent(typeof(Animator))).Play("showBig", -1, 0);
 		yield return new WaitForSeconds(1.2f);
 		shakeManager.Shake(0.2f, 0.2f);
 		ridder_anim["spike"].time =0;
@@ -677,9 +659,8 @@ public class hhBoss : MonoBehaviour {
 	
 	public bool moveShieldAllowed =true;
 	public virtual void closeDoor (){
-		var temp_direction=true;
 		CancelInvoke("tryNewDoor");
-		if(!doors_closed && targetDoors[activeDoor].active == temp_direction){
+		if(!doors_closed && targetDoors[activeDoor].active){
 			targetDoors[activeDoor].closeDoor();
 			targetDoors[activeDoor].active =true;
 			doors_closed=true;
@@ -694,9 +675,8 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual void tryNewDoor (){
-		var temp_direction=true;
 		CancelInvoke("tryNewDoor");
-		if(bossActive==temp_direction){
+		if(bossActive){
 			if(currentStep != "moving"){
 				CancelInvoke("tryNewDoor");
 				StartCoroutine(spawnNewTargetDoor());
@@ -706,14 +686,13 @@ public class hhBoss : MonoBehaviour {
 	
 	public GameObject[] Stars;
 	public virtual System.Collections.IEnumerator damageBoss () {
-		int warning_id = -1;
 		health-=50;
 		healthbar.fillAmount = health/1500;
 		
 		shakeManager.Shake(0.3f, 0.2f);
 		boss_anim.Play("hit"+Random.Range(1,5));
-		bossUI.Play("popBoss", warning_id, 0);
-		bossHit_anim.Play("hit", warning_id, 0);
+		bossUI.Play("popBoss", -1, 0);
+		bossHit_anim.Play("hit", -1, 0);
 		
 		int temp_id = activeDoor;
 		
@@ -838,14 +817,12 @@ public class hhBoss : MonoBehaviour {
 		
 		shakeManager.Shake(0.2f, 0.2f);
 		
-		float temp_z = obj_spawnpoints[nmb].position.z;
 		Vector3 temp_pos2 =((Transform)Stars[health_star].GetComponent(typeof(Transform))).position;
-		temp_pos2.z=temp_z;
+		temp_pos2.z=obj_spawnpoints[nmb].position.z;
 		((Transform)Stars[health_star].GetComponent(typeof(Transform))).position =temp_pos2;
 		
-		float temp_z2 = obj_spawnpoints[nmb].position.x;
 		Vector3 temp_pos3 =((Transform)Stars[health_star].GetComponent(typeof(Transform))).position;
-		temp_pos3.x=temp_z2;
+		temp_pos3.x=obj_spawnpoints[nmb].position.x;
 		((Transform)Stars[health_star].GetComponent(typeof(Transform))).position =temp_pos3;
 		
 		gameController.ggc.pc.spawnObject(((Transform)Stars[health_star].GetComponent(typeof(Transform))).position);
@@ -866,14 +843,12 @@ public class hhBoss : MonoBehaviour {
 			boss_anim.CrossFade("spawn");
 			
 			shakeManager.Shake(0.2f, 0.2f);
-			float temp_z = obj_spawnpoints[nmb].position.z;
 			Vector3 temp_pos2 =((Transform)pickups[rand_pickup].GetComponent(typeof(Transform))).position;
-			temp_pos2.z=temp_z;
+			temp_pos2.z=obj_spawnpoints[nmb].position.z;
 			((Transform)pickups[rand_pickup].GetComponent(typeof(Transform))).position =temp_pos2;
 			
-			float temp_z2 = obj_spawnpoints[nmb].position.x;
 			Vector3 temp_pos3 =((Transform)pickups[rand_pickup].GetComponent(typeof(Transform))).position;
-			temp_pos3.x=temp_z2;
+			temp_pos3.x=obj_spawnpoints[nmb].position.x;
 			((Transform)pickups[rand_pickup].GetComponent(typeof(Transform))).position =temp_pos3;
 			
 			gameController.ggc.pc.spawnObject(obj_spawnpoints[nmb].position);
@@ -953,20 +928,20 @@ public class hhBoss : MonoBehaviour {
 			nextStep();
 	}
 	public virtual void cleanObjects (){
-		var distance = 0f;
+		var dist = 0f;
 		
 		//PickUps
 		for(var i=0; i <pickups.Length;i++ ){
-				distance = player_object.position.z - ((Transform)pickups[i].GetComponent(typeof(Transform))).position.z;
-				if(distance > cleanDistance){
+				dist = player_object.position.z - ((Transform)pickups[i].GetComponent(typeof(Transform))).position.z;
+				if(dist > cleanDistance){
 					pickups[i].SetActive(false);
 				}
 		}
 		//Crates
 		for(var i=0; i <crate_pickups.Length;i++ ){
 			if(crate_pickups[i].activeSelf){
-				distance = player_object.position.z - ((Transform)crate_pickups[i].GetComponent(typeof(Transform))).position.z;
-				if(distance > cleanDistance){
+				dist = player_object.position.z - ((Transform)crate_pickups[i].GetComponent(typeof(Transform))).position.z;
+				if(dist > cleanDistance){
 					crate_pickups[i].SetActive(false);
 				}
 			}
@@ -975,8 +950,8 @@ public class hhBoss : MonoBehaviour {
 		for(var i=0; i <obstacles.Length;i++ ){
 			
 			if(obstacles[i].activeSelf){
-				distance = player_object.position.z - ((Transform)obstacles[i].GetComponent(typeof(Transform))).position.z;
-				if(distance > cleanDistance){
+				dist = player_object.position.z - ((Transform)obstacles[i].GetComponent(typeof(Transform))).position.z;
+				if(dist > cleanDistance){
 					obstacles[i].SetActive(false);
 				}
 			}
@@ -984,16 +959,16 @@ public class hhBoss : MonoBehaviour {
 		
 		for(var i=0; i <moveObstacles.Length;i++ ){
 			if(moveObstacles[i].activeSelf){
-				distance = player_object.position.z - ((Transform)moveObstacles[i].GetComponent(typeof(Transform))).position.z;
-				if(distance > cleanDistance){
+				dist = player_object.position.z - ((Transform)moveObstacles[i].GetComponent(typeof(Transform))).position.z;
+				if(dist > cleanDistance){
 					moveObstacles[i].SetActive(false);
 				}
 			}
 		}
 		//heartHealth
 		for(var i=0; i <Stars.Length;i++ ){
-			distance = player_object.position.z - ((Transform)Stars[i].GetComponent(typeof(Transform))).position.z;
-			if(distance > cleanDistance){
+			dist = player_object.position.z - ((Transform)Stars[i].GetComponent(typeof(Transform))).position.z;
+			if(dist > cleanDistance){
 				Stars[i].SetActive(false);
 				
 			}
@@ -1001,8 +976,8 @@ public class hhBoss : MonoBehaviour {
 		
 		for(var i=0; i <spinnen.Length;i++ ){
 			
-			distance = player_object.position.z - ((Transform)spinnen[i].GetComponent(typeof(Transform))).position.z;
-			if(distance > cleanDistance){
+			dist = player_object.position.z - ((Transform)spinnen[i].GetComponent(typeof(Transform))).position.z;
+			if(dist > cleanDistance){
 				spinnen[i].SetActive(false);
 			}
 		}

@@ -88,7 +88,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual void resetBoss()
 	{
-		int myInt = -1;
 	
 		if(gameObject.activeSelf)
 		{
@@ -121,7 +120,7 @@ public class forestBossController : MonoBehaviour
 			
 			healthbar.fillAmount = (health/1250);
 			
-			bossUI.Play("defaultBoss", 	 myInt,0);
+			bossUI.Play("defaultBoss", 	 -1,0);
 			
 			moveForward_obj_trigger.enabled = false;
 			
@@ -331,17 +330,14 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator spawnObstacle()
 	{
-		int myInt = -1;
 		int spawnPoint = UnityEngine.Random.Range(0,3);
 		int item_nmb;
-		int length;
 		float spawnzpos;
 		float xpos;
 		
 		if(!gameController.ggc.char_obj.pushback && transform.position.z > 30)
 		{
-			length = obstacles.Length;
-			item_nmb = UnityEngine.Random.Range(0,length);
+			item_nmb = UnityEngine.Random.Range(0,obstacles.Length);
 			CancelInvoke("spawnLaserObstacle");
 			 
 			spawnzpos = obj_spawnpoints[spawnPoint].position.z;
@@ -355,7 +351,7 @@ public class forestBossController : MonoBehaviour
 						else
 						{
 							if(boss_anim.GetCurrentAnimatorStateInfo(0).nameHash == -178524345)
-								boss_anim.Play("spawn", myInt,0);
+								boss_anim.Play("spawn", -1,0);
 						
 							
 							shakeManager.Shake(0.1f,0.1f);
@@ -522,7 +518,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator setupSpikeShoot(int type)
 	{
-		int myInt=-1;
 		
 		
 		
@@ -533,7 +528,7 @@ public class forestBossController : MonoBehaviour
 			closeDoor();
 			shakeManager.Shake(0.4f,0.2f);
 			gameController.ggc.sc.playSound(28);
-			boss_anim.Play("jump", myInt,0);
+			boss_anim.Play("jump", -1,0);
 			
 			smokeParticle.Play();
 			if(type == 1)
@@ -730,7 +725,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual void spawnStar(int health, int nmb)
 	{
-		int myInt=-1;
 		int starid=0;
 		
 		if(health == 750)
@@ -742,7 +736,7 @@ public class forestBossController : MonoBehaviour
 	
 		
 		Stars[starid].SetActive(true);
-		boss_anim.Play("spawn", myInt,0);
+		boss_anim.Play("spawn", -1,0);
 		shakeManager.Shake(0.2f,0.2f);
 		
 		float zpos;
@@ -763,13 +757,12 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator spawnCrate(float zpos)
 	{
-		int myInt = -1;
 		
 		int item_nmb = UnityEngine.Random.Range(0,crate_pickups.Length);
 		if(crate_pickups[item_nmb].activeSelf == false)
 		{	
 			yield return new WaitForSeconds(0.25f);
-			boss_anim.Play("spawn", myInt,0);
+			boss_anim.Play("spawn", -1,0);
 			shakeManager.Shake(0.1f,0.1f);
 			
 			float xpos;
@@ -908,7 +901,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator moveBoss(string type, float seconds)
 	{
-		bool NotClamped = true;
 		
 		float newDistance = 20;
 		float tempDistance = distance;
@@ -952,7 +944,7 @@ public class forestBossController : MonoBehaviour
 				}
 			}
 			
-			if(t >= 1 || gameController.ggc.char_obj.pushback == NotClamped)
+			if(t >= 1 || gameController.ggc.char_obj.pushback)
 				yield return null;
 				
 			yield return null;
@@ -960,9 +952,8 @@ public class forestBossController : MonoBehaviour
 		
 		if(type == "back")
 		{
-			float newPos = transform.position.z-15;
 		 	Vector3 NewPos = moveForward_obj.position;
-			NewPos.z = newPos;
+			NewPos.z = transform.position.z-15;
 			moveForward_obj.position = NewPos;
 			
 			moveForward_obj_trigger.enabled = true;
@@ -1094,17 +1085,16 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator damageBoss()
 	{
-		int myInt=-1;
 		int stopFase = activeDoor;
 	
 		health = health - 50;
 		healthbar.fillAmount = (health / 1250);
 		shakeManager.Shake(0.3f,0.2f);
-		bossHit_anim.Play("hit", myInt,0);
-		bossUI.Play("popBoss", myInt,0);
+		bossHit_anim.Play("hit", -1,0);
+		bossUI.Play("popBoss", -1,0);
 		
 		if(currentStep != "spike_shoot" && currentStep != "zaag")
-			boss_anim.Play("hit" + UnityEngine.Random.Range(1,3), myInt,0);
+			boss_anim.Play("hit" + UnityEngine.Random.Range(1,3), -1,0);
 		
 		
 				
