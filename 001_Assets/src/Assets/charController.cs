@@ -482,9 +482,8 @@ char_jump.MovePosition(pos);
 Vector3 strafeWorldPos = playerStrafeObject.position;
 strafeWorldPos.x = pos.x;
 playerStrafeObject.position = strafeWorldPos;
-float temp = pos.x;
 Vector3 lookWorldPos = lookTarget.position;
-lookWorldPos.x = temp;
+lookWorldPos.x = pos.x;
 lookTarget.position = lookWorldPos;}
 }
 

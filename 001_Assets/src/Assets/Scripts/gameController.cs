@@ -287,8 +287,7 @@ public class gameController : MonoBehaviour {
 		}
 		else
 		{
-			int pos = -8;
-			cam_mover.position = new Vector3(cam_mover.position.x, cam_mover.position.y, pos);
+			cam_mover.position = new Vector3(cam_mover.position.x, cam_mover.position.y, -8);
 			camAnim.Play("showBossIntro");
 			bossFight_Title.SetActive(true);
 			yield return new WaitForSeconds(2);
@@ -440,9 +439,8 @@ public class gameController : MonoBehaviour {
 	
 	public IEnumerator completeTutorialLevel(float finish)
 	{
-		float pos_z = finish;
 		Vector3 this_pos = particleContainer.position;
-		this_pos.z = pos_z;
+		this_pos.z = finish;
 		particleContainer.position = this_pos;
 		
 		for(int i=0; i < finishParticles.Length; i++)
@@ -463,9 +461,8 @@ public class gameController : MonoBehaviour {
 			CancelInvoke("startTimer");
 			levelCompleted = true;
 			
-			float pos_z = finish;
 			Vector3 this_pos = particleContainer.position;
-			this_pos.z = pos_z;
+			this_pos.z = finish;
 			particleContainer.position = this_pos;
 			
 			int t_f = -1;
@@ -756,7 +753,7 @@ public class gameController : MonoBehaviour {
 		if (shots_fired > 1 && (int)((shots_hit / shots_fired) * 100) >= 25)
 		{
 			int bonusAc = (int)shots_fA;
-			score = score + (int)bonusAc;
+			score = score + bonusAc;
 			
 			el_bonus_obj[elb].SetActive(true);
 			el_bonus_labels[elb].text = ((int)((shots_hit/shots_fired)*100)) + "% Accuracy" + "\n<SIZE=75>+" + bonusAc.ToString("n0") + "</SIZE>";
@@ -814,7 +811,7 @@ public class gameController : MonoBehaviour {
 		score = score + ctf_bonus;
 		
 		el_bonus_obj[elb].SetActive(true);
-		el_bonus_labels[elb].text = ctf_text + "\n<SIZE=75>+" + ((int)ctf_bonus).ToString("n0") + "</SIZE>";
+		el_bonus_labels[elb].text = ctf_text + "\n<SIZE=75>+" + ctf_bonus.ToString("n0") + "</SIZE>";
 		
 		sc.playSound(36);
 		yield return new WaitForSeconds(0.1f);
@@ -1137,7 +1134,7 @@ public class gameController : MonoBehaviour {
 	
 	public IEnumerator takeScreenShot()
 	{
-		float timer = 2.5f;
+		float superSize = 2.5f;
 		uiCam_ss.SetActive(false);
      	yield return new WaitForEndOfFrame();
 
@@ -1154,7 +1151,7 @@ public class gameController : MonoBehaviour {
 		
 		byte[] bytes = screenShot.EncodeToPNG();
 		Destroy(screenShot);
-		ScreenCapture.CaptureScreenshot("E:/DeathRun/Marketing/Ingame Screenshots/cb_ipad_screenshot_" + DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + ".png", (int)timer);
+		ScreenCapture.CaptureScreenshot("E:/DeathRun/Marketing/Ingame Screenshots/cb_ipad_screenshot_" + DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + ".png", (int)superSize);
 		print("screenshot taken");
 
 		yield return new WaitForSeconds(0.5f);

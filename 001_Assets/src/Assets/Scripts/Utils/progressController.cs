@@ -660,7 +660,6 @@ public class progressController : MonoBehaviour
     public void showStatsRobot()
     {
         int i;
-        int currentAnim = -1;
 
         for(i = 0; i < robots.Length; i++)
         {
@@ -668,7 +667,7 @@ public class progressController : MonoBehaviour
             else
             {
                 robots[i].SetActive(true);
-                ((robotInfo)robots[i].GetComponent(typeof(robotInfo))).anim.Play("home", currentAnim, 0);
+                ((robotInfo)robots[i].GetComponent(typeof(robotInfo))).anim.Play("home", -1, 0);
             }
         }
 
@@ -1200,13 +1199,13 @@ public class progressController : MonoBehaviour
 
         //powerups
         char_obj.armor = cur_robot.rb_armor_factor * (cur_robot.armor_level + 1);
-        char_obj.energy_drain = cur_robot.rb_energy_factor - ((cur_robot.energy_level + 1 )/(float)50000f);
+        char_obj.energy_drain = cur_robot.rb_energy_factor - ((cur_robot.energy_level + 1 )/50000f);
         char_obj.slideCost = 0.1f - ((cur_robot.energy_level + 1) * 0.005f);
-        char_obj.jpCost = (float)cur_robot.rb_jp_cost + ((cur_robot.jetpack_level + 1) * 7.5f);
+        char_obj.jpCost = cur_robot.rb_jp_cost + ((cur_robot.jetpack_level + 1) * 7.5f);
         char_obj.ss_timer = cur_robot.rb_ss_timer;
         char_obj.ss_complete_timer = cur_robot.rb_ss_complete_timer;
 
-        float newDmg = (float)cur_robot.rb_bullet_damage + ((cur_robot.weapon_level + 1) * 2.5f);
+        float newDmg = cur_robot.rb_bullet_damage + ((cur_robot.weapon_level + 1) * 2.5f);
 
 
         for (i = 0; i < char_obj.lasers.Length; i++)
@@ -1295,13 +1294,13 @@ public class progressController : MonoBehaviour
 
         //powerups
         char_obj.armor = cur_robot.rb_armor_factor * (cur_robot.armor_level + 1);
-        char_obj.energy_drain = cur_robot.rb_energy_factor - ((cur_robot.energy_level + 1) / (float)50000f);
+        char_obj.energy_drain = cur_robot.rb_energy_factor - ((cur_robot.energy_level + 1) / 50000f);
         char_obj.slideCost = 0.1f - ((cur_robot.energy_level + 1) * 0.005f);
-        char_obj.jpCost = (float)cur_robot.rb_jp_cost + ((cur_robot.jetpack_level + 1) * 7.5f);
+        char_obj.jpCost = cur_robot.rb_jp_cost + ((cur_robot.jetpack_level + 1) * 7.5f);
         char_obj.ss_timer = cur_robot.rb_ss_timer;
         char_obj.ss_complete_timer = cur_robot.rb_ss_complete_timer;
 
-        float newDmg = (float)cur_robot.rb_bullet_damage + ((cur_robot.weapon_level + 1) * 2.5f);
+        float newDmg = cur_robot.rb_bullet_damage + ((cur_robot.weapon_level + 1) * 2.5f);
 
 
         for (i = 0; i < char_obj.lasers.Length; i++)
@@ -1330,7 +1329,6 @@ public class progressController : MonoBehaviour
 
     public bool checkUpgrades()
     {
-        bool value = true;
         bool alert = false;
 
         for (int i = 0; i < robots.Length; i++)
@@ -1339,17 +1337,17 @@ public class progressController : MonoBehaviour
 
             if ((cur_robot.jetpack_level + 1) * cur_robot.upgrade_price < coins && cur_robot.jetpack_level < 5)
             {
-                if (cur_robot.jetpack_level < 5 && cur_robot.unlocked == value) alert = true;
+                if (cur_robot.jetpack_level < 5 && cur_robot.unlocked) alert = true;
             }
             else if ((cur_robot.weapon_level + 1) * cur_robot.upgrade_price < coins && cur_robot.weapon_level < 5)
             {
-                if (cur_robot.weapon_level < 5 && cur_robot.unlocked == value) alert = true;
+                if (cur_robot.weapon_level < 5 && cur_robot.unlocked) alert = true;
             }
             else if ((cur_robot.armor_level + 1) * cur_robot.upgrade_price < coins && cur_robot.armor_level < 5)
             {
-                if (cur_robot.armor_level < 5 && cur_robot.unlocked == value) alert = true;
+                if (cur_robot.armor_level < 5 && cur_robot.unlocked) alert = true;
             }
-            else if ((cur_robot.energy_level + 1) * cur_robot.upgrade_price < coins && cur_robot.energy_level < 5 && cur_robot.unlocked == value)
+            else if ((cur_robot.energy_level + 1) * cur_robot.upgrade_price < coins && cur_robot.energy_level < 5 && cur_robot.unlocked)
             {
                 alert = true;
             }
@@ -1540,8 +1538,6 @@ public class progressController : MonoBehaviour
     public void upgradePowerup()
     {
 
-        int unpausedTime = -1;
-
         robotInfo cur_robot = robots[rid].GetComponent<robotInfo>();
 
         int unlockedUpg = 0;
@@ -1606,7 +1602,7 @@ public class progressController : MonoBehaviour
             saveProgress();
 
             unlockPopups[0].SetActive(true);
-            unlockPopups[0].GetComponent<Animator>().Play("show", unpausedTime, 0);
+            unlockPopups[0].GetComponent<Animator>().Play("show", -1, 0);
             gameController.ggc.sc.playUISound(2);
 
 
@@ -1621,7 +1617,7 @@ public class progressController : MonoBehaviour
         {
 
             unlockPopups[1].SetActive(true);
-            unlockPopups[1].GetComponent<Animator>().Play("showCoins", unpausedTime, 0);
+            unlockPopups[1].GetComponent<Animator>().Play("showCoins", -1, 0);
 
             gameController.ggc.sc.playSound(18);
 
@@ -1671,7 +1667,6 @@ public class progressController : MonoBehaviour
     /// </summary>
     public void showUnlockPopup(int wid)
     {
-        int unpausedTime = -1;
         unlock_image.sprite = unlock_sprites[wid];
         unlock_image.SetNativeSize();
         unlock_title.text = "YOU HAVE UNLOCKED A NEW WORLD!";
@@ -1680,32 +1675,29 @@ public class progressController : MonoBehaviour
         gameController.ggc.mh.SendMessage("trackEvent", "World Unlock : " + gameController.ggc.ui.worldContainers[wid].world_title);
 
         unlockPopups[4].SetActive(true);
-        unlockPopups[4].GetComponent<Animator>().Play("showUnlock", unpausedTime, 0);
+        unlockPopups[4].GetComponent<Animator>().Play("showUnlock", -1, 0);
         gameController.ggc.sc.playUISound(2);
     }
 
     public void showErrorPopup(string message)
     {
-        int unpausedTime = -1;
         error_text.text = message;
         unlockPopups[5].SetActive(true);
-        unlockPopups[5].GetComponent<Animator>().Play("showError", unpausedTime, 0);
+        unlockPopups[5].GetComponent<Animator>().Play("showError", -1, 0);
         gameController.ggc.sc.playSound(18);
     }
 
     public void showMessagePopup(string title, string message)
     {
-        int unpausedTime = -1;
         mp_title.text = title;
         mp_message.text = message;
         unlockPopups[6].SetActive(true);
-        unlockPopups[6].GetComponent<Animator>().Play("showError", unpausedTime, 0);
+        unlockPopups[6].GetComponent<Animator>().Play("showError", -1, 0);
         gameController.ggc.sc.playSound(18);
     }
 
     public void showGameModeUnlock(int nmb)
     {
-        int unpausedTime = -1;
         game_modes = nmb;
         endless_btns[0].SetActive(false);
         endless_btns[1].SetActive(true);
@@ -1717,7 +1709,7 @@ public class progressController : MonoBehaviour
         unlock_subtext.text = "YOU CAN ACCESS ENDLESS MODE FROM THE MAIN MENU!";
 
         unlockPopups[4].SetActive(true);
-        unlockPopups[4].GetComponent<Animator>().Play("showUnlock", unpausedTime, 0);
+        unlockPopups[4].GetComponent<Animator>().Play("showUnlock", -1, 0);
         gameController.ggc.sc.playUISound(2);
     }
 
@@ -1725,9 +1717,8 @@ public class progressController : MonoBehaviour
 
     public void showShop()
     {
-        int unpausedTime = -1;
         unlockPopups[2].SetActive(true);
-        unlockPopups[2].GetComponent<Animator>().Play("showShop", unpausedTime, 0);
+        unlockPopups[2].GetComponent<Animator>().Play("showShop", -1, 0);
 
         gameController.ggc.mh.SendMessage("trackEvent", "Shop : Open");
 
@@ -1822,17 +1813,16 @@ public class progressController : MonoBehaviour
 
     public void hideUnlockPopup(int nmb)
     {
-        int unpausedTime = -1;
-        if (nmb == 0) unlockPopups[nmb].GetComponent<Animator>().Play("hide", unpausedTime, 0);
-        else if (nmb == 1) unlockPopups[nmb].GetComponent<Animator>().Play("hideCoins", unpausedTime, 0);
+        if (nmb == 0) unlockPopups[nmb].GetComponent<Animator>().Play("hide", -1, 0);
+        else if (nmb == 1) unlockPopups[nmb].GetComponent<Animator>().Play("hideCoins", -1, 0);
         else if (nmb == 2)
         {
-            unlockPopups[nmb].GetComponent<Animator>().Play("hideShop", unpausedTime, 0);
+            unlockPopups[nmb].GetComponent<Animator>().Play("hideShop", -1, 0);
             gameController.ggc.ui.shop_open = false;
         }
-        else if (nmb == 4) unlockPopups[nmb].GetComponent<Animator>().Play("hideUnlock", unpausedTime, 0);
-        else if(nmb == 5) unlockPopups[nmb].GetComponent<Animator>().Play("hideError", unpausedTime, 0);
-        else if(nmb == 6) unlockPopups[nmb].GetComponent<Animator>().Play("hideError", unpausedTime, 0);
+        else if (nmb == 4) unlockPopups[nmb].GetComponent<Animator>().Play("hideUnlock", -1, 0);
+        else if(nmb == 5) unlockPopups[nmb].GetComponent<Animator>().Play("hideError", -1, 0);
+        else if(nmb == 6) unlockPopups[nmb].GetComponent<Animator>().Play("hideError", -1, 0);
 
         
 
@@ -2121,11 +2111,10 @@ public class progressController : MonoBehaviour
 
     public IEnumerator hideRobotUnlockPopup()
     {
-        bool temp_welcome = true;
         yield return new WaitForSecondsRealtime(0.5f);
 
 
-        if (gameController.ggc.ui.first_gift == temp_welcome && gameController.ggc.ui.currentMenu == "home") gameController.ggc.ui.showNotificationPopup();
+        if (gameController.ggc.ui.first_gift && gameController.ggc.ui.currentMenu == "home") gameController.ggc.ui.showNotificationPopup();
         yield return new WaitForSecondsRealtime(0.5f);
 
         robotUnlockPopup.SetActive(false);
