@@ -99,9 +99,8 @@ public class elController : MonoBehaviour
 			spawn_check.resetSector();
 			
 			//set the spawnpoint and place it on the level
-			float spawnPoints = spawnPoint;
 			Vector3 temp = sectors[number].transform.localPosition;
-			temp.z = spawnPoints;
+			temp.z = spawnPoint;
 			sectors[number].transform.localPosition = temp;
 			sectors_active[number] = 1;
 			
@@ -126,8 +125,7 @@ public class elController : MonoBehaviour
 	
 	public virtual void cleanSectors()
 	{
-		bool a = true;
-		if(startCleaning == a){
+		if(startCleaning){
 			sectors[sectors_queue[sq_clean]].SetActive(false);
 			sectors_active[sectors_queue[sq_clean]] = 0;
 			sq_clean+=1;
@@ -179,9 +177,8 @@ public class elController : MonoBehaviour
 				((MeshCollider)vloeren[vid].GetComponent(typeof(MeshCollider))).enabled = true;
 			}
 		}
-		float spawnPoints = spawnPoint;
 		Vector3 temp = vloeren[vid].transform.localPosition;
-		temp.z = spawnPoints;
+		temp.z = spawnPoint;
 		vloeren[vid].transform.localPosition = temp;
 
 		vid+=1;
@@ -197,9 +194,8 @@ public class elController : MonoBehaviour
 			if(sbg_active[bg_number] != 1)
 			{
 				special_bg[bg_number].SetActive(true);	
-				float spawnPoints = spawnPoint;
 				Vector3 temp = special_bg[bg_number].transform.localPosition;
-				temp.z = spawnPoints;
+				temp.z = spawnPoint;
 				special_bg[bg_number].transform.localPosition = temp;
 				sbg_active[bg_number] = 1;
 				background_queue[bq_spot] = (100+bg_number);
@@ -219,9 +215,8 @@ public class elController : MonoBehaviour
 			if(sbg_active[bg_number] != 1)
 			{
 				special_bg[bg_number].SetActive(true);	
-				float spawnPoints = spawnPoint;
 				Vector3 temp = special_bg[bg_number].transform.localPosition;
-				temp.z = spawnPoints;
+				temp.z = spawnPoint;
 				special_bg[bg_number].transform.localPosition = temp;
 				sbg_active[bg_number] = 1;
 				background_queue[bq_spot] = (100+bg_number);
@@ -241,9 +236,8 @@ public class elController : MonoBehaviour
 			if(sbg_active[bg_number] != 1)
 			{
 				special_bg[bg_number].SetActive(true);	
-				float spawnPoints = spawnPoint;
 				Vector3 temp = special_bg[bg_number].transform.localPosition;
-				temp.z = spawnPoints;
+				temp.z = spawnPoint;
 				special_bg[bg_number].transform.localPosition = temp;
 				sbg_active[bg_number] = 1;
 				background_queue[bq_spot] = (100+bg_number);
@@ -263,9 +257,8 @@ public class elController : MonoBehaviour
 			if(backgrounds_active[bg_number] != 1)
 			{
 				backgrounds[bg_number].SetActive(true);	
-				float spawnPoints = spawnPoint;
 				Vector3 temp = backgrounds[bg_number].transform.localPosition;
-				temp.z = spawnPoints;
+				temp.z = spawnPoint;
 				backgrounds[bg_number].transform.localPosition =temp;
 				backgrounds_active[bg_number] = 1;
 				background_queue[bq_spot] = bg_number;
@@ -285,8 +278,7 @@ public class elController : MonoBehaviour
 	
 	public virtual void cleanUp()
 	{
-		bool a = true;
-		if(startCleaning == a){
+		if(startCleaning){
 			cleanBackGrounds();
 			cleanSectors();	
 			print("clean stuff");
@@ -295,8 +287,7 @@ public class elController : MonoBehaviour
 	
 	public virtual void cleanBackGrounds()
 	{
-		bool a = true;
-		if(startCleaning == a){
+		if(startCleaning){
 			if(background_queue[bq_clean] < 100 ){
 				backgrounds[background_queue[bq_clean]].SetActive(false);
 				backgrounds_active[background_queue[bq_clean]] = 0;

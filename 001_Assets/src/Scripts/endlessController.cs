@@ -45,9 +45,8 @@ public class endlessController : MonoBehaviour
 	
 	public virtual void OnEnable()
 	{
-		bool a = true;
 		elc = this;
-		if(gameController.ggc.ui.performance_mode == a){
+		if(gameController.ggc.ui.performance_mode){
 			enableAmbient();
 		}else{
 			disableAmbient();
@@ -112,10 +111,9 @@ public class endlessController : MonoBehaviour
 		
 		skill_range = 0;
 		sectors_passed = 0;
-		int temp = -25;
-		Vector3 temp2 = sectorCollider.localPosition;
-		temp2.z = temp;
-		sectorCollider.localPosition = temp2;
+		Vector3 colliderPos = sectorCollider.localPosition;
+		colliderPos.z = -25;
+		sectorCollider.localPosition = colliderPos;
 		
 		spawnNextLevel();
 		spawnNextLevel();

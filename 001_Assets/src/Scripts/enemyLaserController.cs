@@ -11,8 +11,7 @@ public Vector3 target;
 
 	public virtual void Update()
 	{
-		bool a = true;
-		if(moveBullet == a){		
+		if(moveBullet){		
 			float step = speed * Time.deltaTime; // calculate distance to move
 			transform.position = Vector3.MoveTowards(transform.position, target, step);
 			

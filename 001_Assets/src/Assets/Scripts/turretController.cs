@@ -44,8 +44,7 @@ public class turretController : MonoBehaviour
 	
 	public void Update()
 	{
-		var x = true;
-		if(lookAtPlayer == x)
+		if(lookAtPlayer)
 		{
 			var turretLookPos = player_object.position;
 			turretLookPos.y = turret_base.position.y; 
@@ -70,7 +69,6 @@ public class turretController : MonoBehaviour
 	
 	public IEnumerator shootTurret()
 	{
-		var x = true;
 		
 		delayed = true;
 		
@@ -123,15 +121,14 @@ public class turretController : MonoBehaviour
 			}
 			
 			
-			if(turretActive == x)
+			if(turretActive)
 				delayed = false;
 		}
 	}
 	
 	public void shootLasers(Transform target, int amount)
 	{
-		var x = true;
-		if(turretActive == x)
+		if(turretActive)
 		{
 			if(amount == 1)
 			{
@@ -200,8 +197,7 @@ public class turretController : MonoBehaviour
 	
 	public void resumeShooting()
 	{	
-		var x = true;
-		if(turretActive == x && health > 0)
+		if(turretActive && health > 0)
 		{
 			CancelInvoke("resumeShooting");
 			bullets_shot = 0;

@@ -28,8 +28,7 @@ public float fire_rate = 0.01f;
 public GameObject shadow;
 public virtual void Update()
 {
-bool shouldUseLateUpdate = true;
-if ( lookAtPlayer == shouldUseLateUpdate )
+if ( lookAtPlayer )
 {
 if ( !( shoot_timeout<=0))
 {
@@ -135,7 +134,6 @@ yield break;
 }
 public virtual void startShooting()
 {
-bool isWeakmindedAttacker = false;
 if ( !( lookAtPlayer ||  !( health>0)))
 {
 player_object = gameController.ggc.char_obj.playerStrafeObject;
@@ -144,14 +142,13 @@ lookAtPlayer = true;
 for (int i = 0;
  i<lasers.Length; i++)
 {
-lasers[i].SetActive(isWeakmindedAttacker);
+lasers[i].SetActive(false);
 }
 }
 }
 public virtual void stopShooting()
 {
-bool isWeakmindedAttacker = false;
-lookAtPlayer = isWeakmindedAttacker;
+lookAtPlayer = false;
 for (int i = 0;
  i<lasers.Length; i++)
 {
@@ -188,33 +185,30 @@ ufo_hit.Play("hit");
 }
 public virtual void destroyUfo()
 {
-bool isWeakmindedAttacker = false;
 ufo_mover.StopPlayback();
-(( Behaviour ) ufo_mover).enabled = isWeakmindedAttacker;
+(( Behaviour ) ufo_mover).enabled = false;
 stopShooting();
 StopAllCoroutines();
 gameController.ggc.pc.spawnExplosion(ufo_base.position);
-ufo_Obj.SetActive(isWeakmindedAttacker);
+ufo_Obj.SetActive(false);
 gameController.ggc.sc.playSound(40);
 gameController.ggc.increaseScore(250, transform, "score");
-shadow.SetActive(isWeakmindedAttacker);
+shadow.SetActive(false);
 rb.useGravity = true;
 rb.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
 gameController.ggc.destroyEnemy("ufo");
 }
 public virtual void resetUfo()
 {
-bool shouldUseLateUpdate = true;
-bool isWeakmindedAttacker = false;
 StopAllCoroutines();
 stopShooting();
 health = 100;
-shadow.SetActive(shouldUseLateUpdate);
-ufo_Obj.SetActive(shouldUseLateUpdate);
+shadow.SetActive(true);
+ufo_Obj.SetActive(true);
 rb.constraints = RigidbodyConstraints.FreezePosition;
-rb.useGravity = isWeakmindedAttacker;
+rb.useGravity = false;
 pickup_obj.localPosition = pickup_pos;
-(( Behaviour ) ufo_mover).enabled = shouldUseLateUpdate;
+(( Behaviour ) ufo_mover).enabled = true;
 ufo_mover.Play(move_type);
 ufo_hit.Play("idle");
 }
