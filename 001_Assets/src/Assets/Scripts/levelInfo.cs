@@ -34,8 +34,8 @@ public class levelInfo : MonoBehaviour
 
     public virtual void loadLevelInfo()
     {
-        int level = PlayerPrefs.GetInt("rdr_lvl_locked_" + lvl_id);
-        if (level == 1 || firstLevel)
+        int is_unlocked = PlayerPrefs.GetInt("rdr_lvl_locked_" + lvl_id);
+        if (is_unlocked == 1 || firstLevel)
         {
             bg_image.sprite = bg_sprite[0];
             unlocked_content.SetActive(true);

@@ -48,7 +48,6 @@ public class moveText : MonoBehaviour
 
     public virtual void popTextSide(Transform pos, string message)
     {
-        int layer = 0;
         transform.position = pos.position;
         float posY = transform.position.y + 1;
         Vector3 position = transform.position;
@@ -56,6 +55,6 @@ public class moveText : MonoBehaviour
         transform.position = position;
         score_label.text = message;
         score_label.fontSize = 10;
-        textAnim.Play("popSide", layer);
+        textAnim.Play("popSide", 0);
     }
 }

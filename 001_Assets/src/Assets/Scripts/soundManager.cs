@@ -136,8 +136,7 @@ public class soundManager : MonoBehaviour {
 	}
 
 	public AudioSource playHammer(Transform position) {
-		var enableSound = true;
-		if(ui.sfx_enabled == enableSound){
+		if(ui.sfx_enabled == true){
 			var tempGO = new GameObject("TempAudio"); // create the temp object
 			tempGO.transform.position = position.position; // set its position
 			
@@ -154,8 +153,7 @@ public class soundManager : MonoBehaviour {
 	}
 
 	public AudioSource playWater(Transform position, int clip) {
-		var enableSound = true;
-		if(ui.sfx_enabled == enableSound){
+		if(ui.sfx_enabled == true){
 			var tempGO = new GameObject("TempAudio"); // create the temp object
 			tempGO.transform.position = position.position; // set its position
 			

@@ -91,11 +91,10 @@ public class switchInfo : MonoBehaviour
 
 	public void cycleSwitches()
 	{		
-		var x = true;
 		
 		CancelInvoke("cycleSwitches");
 		
-		if(gameController.ggc.char_obj.gameActive == x)
+		if(gameController.ggc.char_obj.gameActive)
 			switchAnim[old_cs].Play("hide");
 		
 		if(cs == correct_trigger)
@@ -103,7 +102,7 @@ public class switchInfo : MonoBehaviour
 		else 
 			switches[cs].sprite = switchStates[0];
 		
-		if(gameController.ggc.char_obj.gameActive == x)
+		if(gameController.ggc.char_obj.gameActive)
 			switchAnim[cs].Play("show");
 			
 		nextSwitch();

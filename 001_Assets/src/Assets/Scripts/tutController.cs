@@ -53,11 +53,10 @@ public class tutController : MonoBehaviour {
 	}
 
 	public void startTutStep() {
-		var enableSound = true;
 		gameController.ggc.ui.stepAnimator.Play("hide");
 		gameController.ggc.char_obj.startGame();
 		gameController.ggc.startTimer();
-		if(gameController.ggc.ui.allow_recording == enableSound && currentStep != 2 && currentStep != 3){
+		if(gameController.ggc.ui.allow_recording && currentStep != 2 && currentStep != 3){
 			gameController.ggc.mh.SendMessage("startRecording");
 		}
 	}
@@ -139,12 +138,11 @@ public class tutController : MonoBehaviour {
 	}
 
 	public void showTitle() {
-		var zero = -1f;
 		gameController.ggc.ui.stepAnimator.Play("show");
 		for (int i=0; i<gameController.ggc.ui.stepContainers.Length; i++){
 			gameController.ggc.ui.stepContainers[i].SetActive(false);
 		}
-		gameController.ggc.ui.startBtn.Play("hidden", (int)zero, 0);
+		gameController.ggc.ui.startBtn.Play("hidden", -1, 0);
 		gameController.ggc.ui.startBtnObject.SetActive(false);
 		gameController.ggc.ui.bgLarge.SetActive(true);
 		gameController.ggc.tutText.SetActive(true);

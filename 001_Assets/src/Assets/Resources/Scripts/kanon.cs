@@ -11,7 +11,6 @@ public class kanon : MonoBehaviour {
 	public Collider[] trigger;
 
 	public virtual void shootKogel() {
-		var isTrue = true;
 		
 		anim ["shoot"].time = 0;
 		
@@ -33,7 +32,7 @@ public class kanon : MonoBehaviour {
 		
 		if (kid >= kogels.Length) kid = 0;
 		
-		if (gameController.ggc.char_obj.gameActive == isTrue && gameObject.activeSelf == isTrue) {
+		if (gameController.ggc.char_obj.gameActive && gameObject.activeSelf) {
 		
 			tryNewKogel();
 		
@@ -50,9 +49,8 @@ public class kanon : MonoBehaviour {
 	}
 
 	public virtual System.Collections.IEnumerator showEffects() {
-		var isTrue = true;
 		
-		if (gameController.ggc.char_obj.gameActive == isTrue) {
+		if (gameController.ggc.char_obj.gameActive) {
 		
 			yield return new WaitForSeconds(0.4f);
 		
@@ -83,9 +81,8 @@ public class kanon : MonoBehaviour {
 	}
 
 	public virtual void tryNewKogel() {
-		var isTrue = true;
 
-		if (gameController.ggc.char_obj.gameActive == isTrue) Invoke("shootKogel",shootTimer); else { stopShooting (); StopAllCoroutines (); }
+		if (gameController.ggc.char_obj.gameActive) Invoke("shootKogel",shootTimer); else { stopShooting (); StopAllCoroutines (); }
 	}
 
 	public virtual void resetKogel() {

@@ -8,8 +8,7 @@ public class laserPaal : MonoBehaviour {
 	public bool horizontal = true;
 
 	public virtual void setType() {
-		var isTrue = true;
-		if (horizontal == isTrue) ((Animator)GetComponent(typeof(Animator))).Play(anim_type); else ((Animation)GetComponent(typeof(Animation))).Play(anim_type);
+		if (horizontal) ((Animator)GetComponent(typeof(Animator))).Play(anim_type); else ((Animation)GetComponent(typeof(Animation))).Play(anim_type);
 	}
 	public virtual void OnEnable() {
 		setType ();

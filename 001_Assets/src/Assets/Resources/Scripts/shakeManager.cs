@@ -46,9 +46,8 @@ public class shakeManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-		var isTrue = true;
 		//if shaking
-		if (start_shake == isTrue) {
+		if (start_shake) {
 
 			if (shakeTime <= 1) {
 
@@ -83,14 +82,13 @@ public class shakeManager : MonoBehaviour {
 		}
 	}
 	public static void Shake(float amount, float dur) {
-		var isTrue = true;
 		cam.localPosition = originalTransform;
 		
 		shakeTime = 0;
 		
 		elapsed = 0;
 		
-		if (start_shake == isTrue) {
+		if (start_shake) {
 		
 			if (duration < dur) duration = dur;
 		

@@ -51,8 +51,7 @@ public class spikeTyre : MonoBehaviour {
 	}
 
 	public virtual void FixedUpdate() {
-		var isTrue = true;
-		if (push == isTrue) {
+		if (push) {
 			
 			if (rb.velocity.z > maxSpeed) rb.AddForce(-pushPower * tyre.transform.forward + new Vector3(0, 0, -pushPower), ForceMode.Impulse);
 			

@@ -36,9 +36,8 @@ public class spinInfo : MonoBehaviour {
 	}
 
 	public virtual void hitSpin (int damage) {
-		var sl= -1.0f;
 		health-=damage;
-		this.spinHit.Play ("hit",((int)(sl)),0);
+		this.spinHit.Play ("hit",-1,0);
 		shakeManager.Shake (0.05f,0.05f);
 		if (health <= 0) destroySpin ();
 

@@ -31,12 +31,11 @@ public class worldInfo : MonoBehaviour
     public Image background;
 
     public void loadLevelInfo() {
-        bool free_of_charge = true;
         int is_unlocked = PlayerPrefs.GetInt("rdr_world_locked_" + world_nmb);
         if (world_title == "COMING SOON")
             is_unlocked = 0;
         
-        if(is_unlocked == 1 || firstWorld == free_of_charge) {
+        if(is_unlocked == 1 || firstWorld) {
             bg_image.sprite = bg_sprite[0];
             if (!firstWorld)
                 background.color = new Color(1,1,1,1);
@@ -106,8 +105,7 @@ public class worldInfo : MonoBehaviour
     }
 
     public void loadLevels() {
-        bool locked_bool = true;
-        if(locked == locked_bool) {
+        if(locked) {
             if (world_title == "COMING SOON")
                 ui.gc.pg.showErrorPopup("THIS WORLD IS NOT YET AVAILABLE.\nOUR ENGINEERS ARE HARD AT WORK TO PUT THE LAST OBSTACLES IN PLACE.\nPLEASE COME BACK AT A LATER TIME.");
             else
