@@ -451,7 +451,6 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual void tryNewObstacle (string type){
-		
 		if(bossActive){
 			if(type=="default"){
 				StartCoroutine(spawnObstacle());
@@ -459,7 +458,6 @@ public class hhBoss : MonoBehaviour {
 		}
 	}
 	public virtual void spawnNewObstacle (){
-		
 		if(bossActive){
 			CancelInvoke("spawnNewObstacle");
 			if(currentStep != "moving"){
@@ -559,7 +557,6 @@ public class hhBoss : MonoBehaviour {
 	
 	
 	public virtual System.Collections.IEnumerator swordAttack (string type) {
-		
 		if(type=="sword_slash_left"){
 			ridder_anim["sword_slash_left_intro"].time =0;
 			ridder_anim["sword_slash_left_intro"].speed =1;
@@ -590,7 +587,6 @@ public class hhBoss : MonoBehaviour {
 		nextStep();
 	}
 	public virtual System.Collections.IEnumerator spikeAttack () {
-		
 		((Animator)warnings[2].GetComponent(typeof(Animator))).Play("showBig", -1, 0);
 		yield return new WaitForSeconds(1.2f);
 		shakeManager.Shake(0.2f, 0.2f);

@@ -91,7 +91,6 @@ public class switchInfo : MonoBehaviour
 
 	public void cycleSwitches()
 	{		
-		
 		CancelInvoke("cycleSwitches");
 		
 		if(gameController.ggc.char_obj.gameActive)

@@ -69,7 +69,6 @@ public class turretController : MonoBehaviour
 	
 	public IEnumerator shootTurret()
 	{
-		
 		delayed = true;
 		
 		if(health > 0)

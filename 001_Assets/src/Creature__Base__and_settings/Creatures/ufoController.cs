@@ -186,7 +186,7 @@ ufo_hit.Play("hit");
 public virtual void destroyUfo()
 {
 ufo_mover.StopPlayback();
-(( Behaviour ) ufo_mover).enabled = false;
+ufo_mover.enabled = false;
 stopShooting();
 StopAllCoroutines();
 gameController.ggc.pc.spawnExplosion(ufo_base.position);
@@ -208,7 +208,7 @@ ufo_Obj.SetActive(true);
 rb.constraints = RigidbodyConstraints.FreezePosition;
 rb.useGravity = false;
 pickup_obj.localPosition = pickup_pos;
-(( Behaviour ) ufo_mover).enabled = true;
+ufo_mover.enabled = true;
 ufo_mover.Play(move_type);
 ufo_hit.Play("idle");
 }

@@ -11,7 +11,6 @@ public class kanon : MonoBehaviour {
 	public Collider[] trigger;
 
 	public virtual void shootKogel() {
-		
 		anim ["shoot"].time = 0;
 		
 		anim ["shoot"].speed = 1.5f;
@@ -49,7 +48,6 @@ public class kanon : MonoBehaviour {
 	}
 
 	public virtual System.Collections.IEnumerator showEffects() {
-		
 		if (gameController.ggc.char_obj.gameActive) {
 		
 			yield return new WaitForSeconds(0.4f);
@@ -81,7 +79,6 @@ public class kanon : MonoBehaviour {
 	}
 
 	public virtual void tryNewKogel() {
-
 		if (gameController.ggc.char_obj.gameActive) Invoke("shootKogel",shootTimer); else { stopShooting (); StopAllCoroutines (); }
 	}
 

@@ -6,7 +6,7 @@ public class shakeManager : MonoBehaviour {
 	public Transform cameraObject;
 	
 	[System.NonSerialized]
-	static public Vector3 originalTransform;
+	static public Vector3 originalPosition;
 	
 	[System.NonSerialized]
 	static public Quaternion originRotation;
@@ -39,7 +39,7 @@ public class shakeManager : MonoBehaviour {
 	public virtual void Start() {
 		//Store initial position
 		cam = cameraObject;
-		originalTransform = cam.localPosition;
+		originalPosition = cam.localPosition;
 		originRotation = cam.localRotation;
 	}
 	
@@ -64,11 +64,11 @@ public class shakeManager : MonoBehaviour {
 				
 				randomY = Random.Range(-magnitude, magnitude) * damper;
 				
-				cam.localPosition = new Vector3(originalTransform.x + randomX, originalTransform.y + randomY, originalTransform.z);
+				cam.localPosition = new Vector3(originalPosition.x + randomX, originalPosition.y + randomY, originalPosition.z);
 				
 			} else {
 
-				cam.localPosition = originalTransform;
+				cam.localPosition = originalPosition;
 				
 				cam.localRotation = originRotation;
 				
@@ -82,7 +82,7 @@ public class shakeManager : MonoBehaviour {
 		}
 	}
 	public static void Shake(float amount, float dur) {
-		cam.localPosition = originalTransform;
+		cam.localPosition = originalPosition;
 		
 		shakeTime = 0;
 		

@@ -88,7 +88,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual void resetBoss()
 	{
-	
 		if(gameObject.activeSelf)
 		{
 			player_object = gameController.ggc.char_obj.playerStrafeObject;
@@ -520,7 +519,6 @@ public class forestBossController : MonoBehaviour
 	{
 		
 		
-		
 		CancelInvoke("tryNewDoor");
 		if(bossActive == true)
 		{
@@ -757,7 +755,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator spawnCrate(float zpos)
 	{
-		
 		int item_nmb = UnityEngine.Random.Range(0,crate_pickups.Length);
 		if(crate_pickups[item_nmb].activeSelf == false)
 		{	
@@ -901,7 +898,6 @@ public class forestBossController : MonoBehaviour
 	
 	public virtual IEnumerator moveBoss(string type, float seconds)
 	{
-		
 		float newDistance = 20;
 		float tempDistance = distance;
 		
