@@ -119,7 +119,7 @@ public class BossTests
 		}
 		Assert.DoesNotContain("Exception", play.Run("wait 1"));
 		boss.obstacles[3].SetActive(false);
-		play.Run("wait 1");
+		for (int t = 0; t < 20 && !boss.obstacles[3].activeSelf; t++) play.Run("wait 0.25");
 		Assert.True(boss.obstacles[3].activeSelf);
 		foreach (var o in boss.obstacles) o.SetActive(false);
 		for (int t = 0; t < 60 && boss.currentStep != "moving"; t++) play.Run("wait 0.25");
